@@ -1,0 +1,403 @@
+using Grasshopper.Kernel;
+using Rhino.Geometry;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Telretix.CFD.Entities.Output;
+using Telretix.GH.CFD;
+using Telretix.GH.CFD.Template;
+using Telretix.GH.CFD.IO;
+using static Telretix.CFD.Entities.AnsysEnum;
+using NameSpace = Telretix.GH.CFD;
+
+namespace GH_IxviRenCFD.Component
+{
+    /// <summary>
+    /// Declares the point-probe result component. Only its inputs, outputs, icon and id are shown
+    /// here.
+    /// </summary>
+    public class Comp_Fluent_ProbeValue : IxvirenCFD_CompBase
+    {
+        public Comp_Fluent_ProbeValue() : base("Point Probe Value", "Point Probe Value", "获取节点探针的计算结果", "05.Result") { }
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
+        {
+            pManager.AddGenericParameter("_assembly_or_file", "_assem_or_file", "流域组装 或 计算文本文件路径\nAssembly or ResultFilePath", GH_ParamAccess.item);
+            pManager.AddBooleanParameter("_toggle_", "_toggle_", "", GH_ParamAccess.item, false);
+        }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+        {
+            pManager.AddTextParameter("title", "title", "计算文件中各物理量的名称", GH_ParamAccess.list);
+            pManager.AddNumberParameter("results", "results", "计算文件中各物理量的数值", GH_ParamAccess.tree);
+        }
+
+        protected override System.Drawing.Bitmap Icon => Resource.result;
+        public override Guid ComponentGuid => new Guid("{0F31284D-C649-4444-BF33-BF9B0B710AE7}");
+    }
+
+    /// <summary>
+    /// Declares the result database component. Its output list the field indices and times found in
+    /// zone-probe data.
+    /// </summary>
+    public class Comp_Result_database : IxvirenCFD_CompBase
+    {
+        public Comp_Result_database() : base("Result DataBase", "Result DataBase", "解析流域探针（zone probe）中的数据结构，返回时间、物理量代号，用于后续数据处理及分类等。", "05.Result")
+        {
+
+        }
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
+        {
+            pManager.AddGenericParameter("_assembly", "_assem", "Assembly or Result Directory", GH_ParamAccess.item);//0
+            pManager.AddBooleanParameter("_toggle_", "_toggle_", "", GH_ParamAccess.item, false);
+        }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+        {
+            pManager.AddNumberParameter("flow time", "flow time", "时间", GH_ParamAccess.list);
+            // The description lists the enum as text so users can match an index to a field name.
+            pManager.AddIntegerParameter("field", "field", "物理量索引\n" + Telretix.CFD.Entities.AnsysEnum.EnumToString(typeof(Telretix.CFD.Entities.AnsysEnum.mReportField)), GH_ParamAccess.list);
+        }
+        protected override System.Drawing.Bitmap Icon => Resource.result_db;
+        public override Guid ComponentGuid => new Guid("{FF25BEA6-117D-46A6-B811-4355B9E6FF0A}");
+    }
+
+    /// <summary>
+    /// Zone probe component whose inputs and outputs are rebuilt from the menu, so the layout
+    /// depends on Runmode, and Runmode is saved with the document.
+    /// </summary>
+    public class Comp_ZoneProbeValue : IxvirenCFD_CompBase, IGH_VariableParameterComponent
+    {
+        private int numbertree;
+        public enum mRunmode
+        {
+            General,
+            ByFile,
+        }
+        /// <summary>
+        /// Shown as the component message. It starts lowercase and becomes the enum name once a
+        /// mode is picked from the menu.
+        /// </summary>
+        public string DisplayName = "general";
+        public Comp_ZoneProbeValue() : base("Zone Probe Value", "Zone Probe Value", "获取流域探针的计算结果", "05.Result") { }
+
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
+        {
+            pManager.AddGenericParameter("_assem_or_dir", "_asse_or_dir", " Assembly or Result Dir Path", GH_ParamAccess.item);//0
+            // Keep the returned index: the named values below are attached to this parameter
+            // through it.
+            var id = pManager.AddIntegerParameter("_field", "_field", "待提取物理量索引\n" + EnumToString(typeof(mReportField)), GH_ParamAccess.item);//1
+            pManager.AddNumberParameter("_flowTime", "_t", "提取结果的时间（瞬态），稳态输入0获取最终计算结果", GH_ParamAccess.item);//2
+            pManager.AddBooleanParameter("_toggle_", "_toggle_", "", GH_ParamAccess.item, false);//3
+            var p = pManager[id] as Grasshopper.Kernel.Parameters.Param_Integer;
+            var names = Enum.GetNames(typeof(mReportField));
+
+            foreach (var x in names)
+            {
+                // Each enum name maps to its numeric value, so the right-click menu gives valid
+                // indices only.
+                p.AddNamedValue(x, (int)Enum.Parse(typeof(mReportField), x));
+            }
+        }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+        {
+            pManager.AddPointParameter("point", "pt", "网格节点", GH_ParamAccess.list);
+            pManager.AddNumberParameter("results", "results", "节点对应的物理量", GH_ParamAccess.list);
+        }
+
+        protected override void BeforeSolveInstance()
+        {
+            // Reset on every solve. It counts within a single solve only.
+            numbertree = 0;
+            base.BeforeSolveInstance();
+        }
+
+        protected override Bitmap Icon => Resource.srfResult;
+        public override Guid ComponentGuid => new Guid("{0F31284D-C649-4444-BF33-BF9B0B710AE6}");
+        /// <summary>
+        /// Not set at construction, so it defaults to General until the menu is used or a saved
+        /// value is read.
+        /// </summary>
+        public mRunmode Runmode { get; set; }
+        protected override void AppendAdditionalComponentMenuItems(System.Windows.Forms.ToolStripDropDown menu)
+        {
+            base.AppendAdditionalComponentMenuItems(menu);
+            Grasshopper.Kernel.GH_DocumentObject.Menu_AppendItem(menu, "General", (x, y) => { Click1(x, y); });
+            Grasshopper.Kernel.GH_DocumentObject.Menu_AppendItem(menu, "ByFile", (x, y) => { Click2(x, y); });
+        }
+        public void Click1(object o, EventArgs e)
+        {
+            var stra = new Grasshopper.Kernel.Parameters.Param_GenericObject
+            {
+                Name = "Wind Tunnel Assembly",
+                NickName = "Assembly",
+                Description = "Assembly or Result Dir Path",
+                Access = GH_ParamAccess.item
+            };
+
+            var outPutSurfaceRecord = new Grasshopper.Kernel.Parameters.Param_GenericObject
+            {
+                Name = "Surface Recorder",
+                NickName = "Surface Recorder",
+                Description = "Recorder or BoudaryName",
+                Access = GH_ParamAccess.item
+            };
+
+            //Field
+            var field = new Grasshopper.Kernel.Parameters.Param_Integer
+            {
+                Name = "Field",
+                NickName = "Field",
+                Description = Telretix.CFD.Entities.AnsysEnum.EnumToString(typeof(Telretix.CFD.Entities.AnsysEnum.mReportField)),
+                Access = GH_ParamAccess.item,
+            };
+
+
+            var stround = new Grasshopper.Kernel.Parameters.Param_Number
+            {
+                Name = "FlowTime",
+                NickName = "FlowTime",
+                Description = "",
+                Access = GH_ParamAccess.item
+            };
+
+            var offTog = new Grasshopper.Kernel.Parameters.Param_Boolean
+            {
+                Name = "Toggle",
+                NickName = "Toggle",
+                Description = "",
+                Access = GH_ParamAccess.item
+            };
+            // The default is false so that switching layouts never triggers a computation by
+            // itself.
+            offTog.SetPersistentData(false);
+
+            var point = new Grasshopper.Kernel.Parameters.Param_Point
+            {
+                Name = "Point",
+                NickName = "Point",
+                Description = "",
+                Access = GH_ParamAccess.list
+            };
+
+            var res = new Grasshopper.Kernel.Parameters.Param_Number
+            {
+                Name = "Results",
+                NickName = "Results",
+                Description = "",
+                Access = GH_ParamAccess.list
+            };
+
+            // The list order sets the input order: assembly, recorder, field, time, toggle. Any
+            // code that reads inputs by index depends on this order.
+            var iPara = new List<Object>
+            {
+                stra,outPutSurfaceRecord,field,stround,offTog
+            };
+            var oPara = new List<Object>
+            {
+                point,res
+            };
+
+            Runmode = mRunmode.General;
+            DisplayName = Runmode.ToString();
+            Message = DisplayName;
+            RegistParam(iPara, null, oPara);
+        }
+        public void Click2(object o, EventArgs e)
+        {
+            var filePath = new Grasshopper.Kernel.Parameters.Param_String
+            {
+                Name = "File",
+                NickName = "File",
+                Description = "",
+                Access = GH_ParamAccess.item
+            };
+
+            var offTog = new Grasshopper.Kernel.Parameters.Param_Boolean
+            {
+                Name = "Toggle",
+                NickName = "Toggle",
+                Description = "",
+                Access = GH_ParamAccess.item
+            };
+            offTog.SetPersistentData(false);
+
+            var point = new Grasshopper.Kernel.Parameters.Param_Point
+            {
+                Name = "Point",
+                NickName = "Point",
+                Description = "",
+                Access = GH_ParamAccess.list
+            };
+
+            var res = new Grasshopper.Kernel.Parameters.Param_Number
+            {
+                Name = "Results",
+                NickName = "Results",
+                Description = "",
+                Access = GH_ParamAccess.tree
+            };
+
+
+            var iPara = new List<Object>
+            {
+                filePath,offTog
+            };
+            var oPara = new List<Object>
+            {
+                point,res
+            };
+
+            Runmode = mRunmode.ByFile;
+
+            DisplayName = Runmode.ToString();
+            Message = DisplayName;
+            this.RegistParam(iPara, null, oPara);
+        }
+
+        private void RegistParam(List<Object> iParams, System.Drawing.Bitmap icon, List<Object> oParams = null)
+        {
+            // Old inputs are dropped before the new ones are registered, so each mode fully
+            // replaces the layout.
+            if (Params.Input.Count > 0)
+            {
+                Params.Input.Clear();
+            }
+
+            foreach (var p in iParams)
+            {
+                // Point inputs have no branch here, so a Param_Point in iParams would be skipped
+                // without any error.
+                if (p is Grasshopper.Kernel.Parameters.Param_String)
+                {
+                    Params.RegisterInputParam(p as Grasshopper.Kernel.Parameters.Param_String);
+                }
+                if (p is Grasshopper.Kernel.Parameters.Param_Number)
+                {
+                    Params.RegisterInputParam(p as Grasshopper.Kernel.Parameters.Param_Number);
+                }
+                if (p is Grasshopper.Kernel.Parameters.Param_Integer)
+                {
+                    Params.RegisterInputParam(p as Grasshopper.Kernel.Parameters.Param_Integer);
+                }
+                if (p is Grasshopper.Kernel.Parameters.Param_GenericObject)
+                {
+                    Params.RegisterInputParam(p as Grasshopper.Kernel.Parameters.Param_GenericObject);
+                }
+                if (p is Grasshopper.Kernel.Parameters.Param_Boolean)
+                {
+                    Params.RegisterInputParam(p as Grasshopper.Kernel.Parameters.Param_Boolean);
+                }
+            }
+
+            // Outputs stay as they are when none are passed in.
+            if (oParams != null)
+            {
+                if (Params.Output.Count > 0)
+                {
+                    Params.Output.Clear();
+                }
+
+                foreach (var p in oParams)
+                {
+                    if (p is Grasshopper.Kernel.Parameters.Param_String)
+                    {
+                        Params.RegisterOutputParam(p as Grasshopper.Kernel.Parameters.Param_String);
+                    }
+                    if (p is Grasshopper.Kernel.Parameters.Param_Number)
+                    {
+                        Params.RegisterOutputParam(p as Grasshopper.Kernel.Parameters.Param_Number);
+                    }
+                    if (p is Grasshopper.Kernel.Parameters.Param_Integer)
+                    {
+                        Params.RegisterOutputParam(p as Grasshopper.Kernel.Parameters.Param_Integer);
+                    }
+                    if (p is Grasshopper.Kernel.Parameters.Param_GenericObject)
+                    {
+                        Params.RegisterOutputParam(p as Grasshopper.Kernel.Parameters.Param_GenericObject);
+                    }
+                    if (p is Grasshopper.Kernel.Parameters.Param_Boolean)
+                    {
+                        Params.RegisterOutputParam(p as Grasshopper.Kernel.Parameters.Param_Boolean);
+                    }
+                    if (p is Grasshopper.Kernel.Parameters.Param_Point)
+                    {
+                        Params.RegisterOutputParam(p as Grasshopper.Kernel.Parameters.Param_Point);
+                    }
+                }
+            }
+
+            // Notifies the canvas of the new layout before the recompute below, so wires and
+            // attributes update first.
+            Params.OnParametersChanged();
+            SetIconOverride(icon);
+
+            // Recomputes at once so the outputs match the new layout.
+            ExpireSolution(true);
+        }
+
+        public override void AddedToDocument(GH_Document document)
+        {
+            base.AddedToDocument(document);
+            // Restores the mode label after loading or pasting, since the message is not saved.
+            this.Message = DisplayName;
+        }
+
+        public override bool Read(GH_IO.Serialization.GH_IReader reader)
+        {
+            // Keys are checked first so files saved without them still load with the default mode.
+            if (reader.ItemExists("flufilemode"))
+            {
+                Runmode = (mRunmode)reader.GetInt32("flufilemode");
+            }
+            if (reader.ItemExists("flufiletext"))
+            {
+                DisplayName = reader.GetString("flufiletext");
+            }
+
+            return base.Read(reader);
+        }
+
+
+        public override bool Write(GH_IO.Serialization.GH_IWriter writer)
+        {
+            writer.SetInt32("flufilemode", (int)Runmode);
+            writer.SetString("flufiletext", DisplayName);
+
+            return base.Write(writer);
+        }
+
+        public bool CanInsertParameter(GH_ParameterSide side, int index)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// The first input cannot be removed, and outputs can never be removed.
+        /// </summary>
+        public bool CanRemoveParameter(GH_ParameterSide side, int index)
+        {
+            if (side == GH_ParameterSide.Input && index > 0)
+                return true;
+
+            return false;
+        }
+
+        public IGH_Param CreateParameter(GH_ParameterSide side, int index)
+        {
+            Grasshopper.Kernel.Parameters.Param_Number _param = new Grasshopper.Kernel.Parameters.Param_Number();
+
+            // Inserted parameters are always numbers, named by their index, for example para2.
+            _param.NickName = string.Format("para{0}", index);
+
+            return _param;
+        }
+
+        public bool DestroyParameter(GH_ParameterSide side, int index)
+        {
+            return true;
+        }
+
+        public void VariableParameterMaintenance()
+        {
+        }
+    }
+}

@@ -1,0 +1,155 @@
+using Grasshopper;
+using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Types;
+using Rhino.Geometry;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using Telretix.CFD.Extensions;
+using Telretix.GH.CFD.Template;
+
+namespace GH_IxviRenCFD.Component
+{
+    /// <summary>
+    /// Builds strip meshes between consecutive branches of a point tree, one output mesh for each
+    /// group of branches.
+    /// </summary>
+    public class MeshFromPointLoft : IxvirenCFD_CompBase
+    {
+        public MeshFromPointLoft() : base("Mesh From Points", "ML", "由点建立Mesh", "06.Utility") { }
+        public override Grasshopper.Kernel.GH_Exposure Exposure { get => Grasshopper.Kernel.GH_Exposure.primary; }
+        protected override void RegisterInputParams(Grasshopper.Kernel.GH_Component.GH_InputParamManager pManager)
+        {
+            pManager.AddPointParameter("Point", "P", "点树", Grasshopper.Kernel.GH_ParamAccess.tree); // 点树输入
+        }
+
+        protected override void RegisterOutputParams(Grasshopper.Kernel.GH_Component.GH_OutputParamManager pManager)
+        {
+            pManager.AddMeshParameter("Mesh", "M", "Mesh网格", Grasshopper.Kernel.GH_ParamAccess.list);
+        }
+
+        protected override void SolveInstance(Grasshopper.Kernel.IGH_DataAccess DA)
+        {
+            GH_Structure<GH_Point> pt = new GH_Structure<GH_Point>();
+
+            DataTree<Point3d> lll1 = new DataTree<Point3d>();
+            DA.GetDataTree(0, out pt);
+            List<Mesh> listMesh = new List<Mesh>();
+            Grasshopper.Kernel.Data.GH_SimplificationMode mode = GH_SimplificationMode.CollapseAllOverlaps;
+            // Simplifying removes shared leading path indices, so the last index that remains
+            // marks the row within its group.
+            pt.Simplify(mode);
+            for (int i = 0; i < pt.Branches.Count; i++)
+            {
+                lll1.Add(pt.Branches[i][0].Value, pt.Paths[i]);
+
+                for (int j = 0; j < pt.Branches[i].Count - 1; j++)
+                {
+                    // Consecutive points closer than the document tolerance are dropped, so rows
+                    // do not produce zero-length edges.
+                    if (pt.Branches[i][j].Value.DistanceTo(pt.Branches[i][j + 1].Value) > Grasshopper.Kernel.GH_Component.DocumentTolerance())
+                    {
+                        lll1.Add(pt.Branches[i][j + 1].Value, pt.Paths[i]);
+                    }
+                }
+            }
+            Mesh meshTemp = new Mesh();
+            for (int i = 0; i < lll1.Branches.Count - 1; i++)
+            {
+                int[] pathindecie = (int[])lll1.Paths[i + 1].Indices.Clone();
+
+                //Mesk分组 如果Path树路径发送了第一级索引值更改，即组发生更改，添加进列表
+
+                if (pathindecie[pathindecie.Length - 1] == 0)
+                {
+                    listMesh.Add(meshTemp);
+                    meshTemp = new Mesh();
+
+
+                }
+
+                else if (!(lll1.Branches[i].Count < 1 || lll1.Branches[i + 1].Count < 1))
+                {
+
+                    if (!(lll1.Branches[i].Count < 2 && lll1.Branches[i + 1].Count < 2))
+                    {
+                        // A single point on one side forms a triangle fan to the other row. For
+                        // example, 1 point against 4 points gives 3 triangles.
+                        if (lll1.Branches[i].Count == 1)
+                        {
+
+                            for (int j = 0; j < lll1.Branches[i + 1].Count - 1; j++)
+                            {
+                                Mesh mesh = new Mesh();
+
+                                mesh.Vertices.Add(lll1.Branches[i][0]);
+                                mesh.Vertices.Add(lll1.Branches[i + 1][j + 1]);
+                                mesh.Vertices.Add(lll1.Branches[i + 1][j]);
+
+                                mesh.Faces.AddFace(0, 1, 2);
+                                meshTemp.Append(mesh);
+                            }
+                        }
+                        else if (lll1.Branches[i + 1].Count == 1)
+                        {
+
+                            for (int j = 0; j < lll1.Branches[i].Count - 1; j++)
+                            {
+                                Mesh mesh = new Mesh();
+                                mesh.Vertices.Add(lll1.Branches[i + 1][0]);
+                                mesh.Vertices.Add(lll1.Branches[i][j + 1]);
+                                mesh.Vertices.Add(lll1.Branches[i][j]);
+
+                                mesh.Faces.AddFace(0, 1, 2);
+
+                                meshTemp.Append(mesh);
+                            }
+                        }
+                        else
+                        {
+
+                            for (int j = 0; j < lll1.Branches[i].Count - 1; j++)
+                            {
+                                // When the rows differ in length, quads stop at the shorter row.
+                                // For example, rows of 5 and 3 points give 2 quads.
+                                if (lll1.Branches[i + 1].Count >= j + 2)
+                                {
+                                    Mesh mesh = new Mesh();
+                                    mesh.Vertices.Add(lll1.Branches[i][j]);
+                                    mesh.Vertices.Add(lll1.Branches[i][j + 1]);
+                                    mesh.Vertices.Add(lll1.Branches[i + 1][j + 1]);
+                                    mesh.Vertices.Add(lll1.Branches[i + 1][j]);
+
+                                    mesh.Faces.AddFace(0, 1, 2, 3);
+
+                                    meshTemp.Append(mesh);
+                                }
+                            }
+                        }
+                        //合并顶点并统一面向
+                        meshTemp.Weld(Math.PI);
+                        meshTemp.UnifyNormals();
+                    }
+                }
+
+
+            }
+
+
+
+            // The last group has no following branch with index 0 to trigger a flush, so it is
+            // added here.
+            listMesh.Add(meshTemp);
+            DA.SetDataList(0, listMesh);
+
+        }
+
+        protected override System.Drawing.Bitmap Icon => Telretix.GH.CFD.Resource.gridpoint;//Icon on the tab of your plugin
+
+        /// <summary>
+        /// Gets the unique ID for this component. Do not change this ID after release.
+        /// </summary>
+        public override Guid ComponentGuid => new Guid("f97bc80a-eb3d-462e-3333-f25360280182");
+    }
+}

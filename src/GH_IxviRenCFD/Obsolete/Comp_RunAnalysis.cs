@@ -1,0 +1,267 @@
+using GH_IO.Serialization;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Parameters;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using Telretix.CFD.Entities.Set.Vof;
+using Telretix.CFD.Extensions;
+using Telretix.CFD.Obsolete;
+using Telretix.CFD.Writer.Base;
+using Telretix.GH.CFD;
+using Telretix.GH.CFD.common;
+using Telretix.GH.CFD.Data;
+using Telretix.GH.CFD.myAttribute;
+using Telretix.GH.CFD.Template;
+using static Telretix.CFD.Obsolete.FluentHelper;
+
+
+namespace GH_IxviRenCFD.Obsolete
+{
+    [Obsolete]
+    [TData("F4DFB30D-DC46-45A2-B8BC-CC956A3375FC", "runanalyze", -1)]
+    public class Comp_RunAnalysis : IxviRenCompBase
+    {
+        public string DisplayName;
+
+        /// <summary>
+        /// Set from the context menu and saved with the document through Read and Write.
+        /// </summary>
+        public mRunMode runMode = mRunMode.Batch;
+
+        public int processor = 1;
+
+        public Comp_RunAnalysis() : base("Run Analyze", "Run Analyze", "", "03.Analyze", "IxviRenCFD")
+        {
+
+
+        }
+
+        public override void AddedToDocument(GH_Document document)
+        {
+            // we choose here what we want to show as message block on component
+            Message = runMode.ToString();
+            base.AddedToDocument(document);
+
+        }
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
+        {
+            pManager.AddGenericParameter("_assembly", "_assem", "", GH_ParamAccess.item);
+
+            pManager.AddGenericParameter("_setting_", "_setting_", "分析设置", GH_ParamAccess.item);
+
+            pManager.AddGenericParameter("probes", "probes", "探针", GH_ParamAccess.list);
+
+            pManager.AddGenericParameter("zone_probe", "zoneprobe", "流域探针", GH_ParamAccess.item);
+
+            int vv;
+            vv = pManager.AddGenericParameter("vofoption", "vofoption", "多相流选项", GH_ParamAccess.item);
+
+            // Input indices are fixed: the solve reads 5 exit, 6 write, 7 run, 8 processors;
+            // reordering these breaks the GetData calls.
+            pManager.AddBooleanParameter("_exit After Analyze_", "_exit_", "计算完成后关闭Fluent", GH_ParamAccess.item, true);
+            pManager.AddBooleanParameter("_write_", "_write_", "", GH_ParamAccess.item, false);
+            pManager.AddBooleanParameter("_run_", "_run_", "", GH_ParamAccess.item, false);
+            pManager.AddIntegerParameter("num of processsor_", "num_processor_", "", GH_ParamAccess.item, 1);
+
+            var param2 = pManager[2] as Param_GenericObject;
+            // Flatten merges probes from every branch into one list before they are numbered
+            // below.
+            param2.DataMapping = GH_DataMapping.Flatten;
+
+            pManager[1].Optional = true;
+            pManager[2].Optional = true;
+            pManager[3].Optional = true;
+            pManager[vv].Optional = true;
+        }
+
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+        {
+            pManager.AddGenericParameter("assembly", "assem", "", GH_ParamAccess.item);
+            pManager.AddGenericParameter("probes", "probes", "", GH_ParamAccess.list);
+        }
+
+        protected override void SolveInstance(IGH_DataAccess DA)
+        {
+            bool run = false;
+            bool e = false;
+            // Input 6, the _write_ toggle, gates everything: nothing is written or returned until
+            // it is true.
+            if (!DA.GetData(6, ref run)) return;
+            if (!run) return;
+
+            // Input 7, _run_, decides only whether the solver process is started at the end.
+            DA.GetData(7, ref e);
+
+            var ass = new CFDModelAssembly();
+            if (!DA.GetData(0, ref ass) || ass == null) return;
+
+            #region 卷积Fluent U向量文件
+            DA.GetData(8, ref processor);
+
+            // The work directory is cleaned before the new files are written into it.
+            FluentHelper.CleanFile(ass.PathData.WorkDirectory);
+
+            // Only the first velocity inlet receives the generated velocity-profile file; any
+            // further inlets are ignored here.
+            var forceBc =
+                ass.Comps.Where(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.velInlet)
+                     .FirstOrDefault();
+            if (forceBc != null)
+            {
+                var forceFileName = ass.PathData.UDFFullPath;
+                forceBc.Vel_Profile.GenUDFFile(forceFileName);
+            }
+            #endregion
+
+            #region 配置文件
+            var set = new Telretix.CFD.Entities.Set.recipe.Flu_Setting();
+            if (!DA.GetData(1, ref set))
+            {
+                // Without a setting input this fallback is used: an unsteady flow model with the
+                // numbers 500, 10 and 5.
+                set = new Telretix.CFD.Entities.Set.recipe.Flu_Setting(Telretix.CFD.Entities.AnsysEnum.mFlowModels.unsteady, 500, 10, 5);
+            }
+            #endregion
+
+            #region 探针设置
+            var probes = new List<Telretix.CFD.Entities.Output.Flu_Def_ProbeBase>();
+            DA.GetDataList(2, probes);
+            var zoneProbes = new Telretix.CFD.Entities.Output.ZoneProbe();
+            DA.GetData(3, ref zoneProbes);
+
+            bool exitAfterCompute = true;
+            DA.GetData(5, ref exitAfterCompute);
+            #endregion
+
+            VOFControler transSetter = null;
+            DA.GetData(4, ref transSetter);
+
+            //get Cp
+            bool hasCpField = false;
+            if (probes.IsValid())
+            {
+                foreach (var i in probes)
+                {
+                    var x = i as Telretix.CFD.Entities.Output.PointProbe;
+                    if (x != null)
+                    {
+                        if (x.Fileds.Any(f => f == Telretix.CFD.Entities.AnsysEnum.mReportField.Cp))
+                        {
+                            hasCpField = true;
+                            break;
+                        }
+                    }
+                }
+            }
+            // Fileds may be null on the zone probe; the null-conditional treats that as no Cp
+            // requested.
+            var zoneHasCpField = zoneProbes.Fileds?.Any(y => y == Telretix.CFD.Entities.AnsysEnum.mReportField.Cp) ?? false;
+
+            if (hasCpField || zoneHasCpField)
+            {
+                // First throws if no velocity inlet exists, so Cp output requires at least one
+                // velInlet boundary.
+                var v0 = ass.Comps.First(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.velInlet).Vel_Profile;
+                Telretix.CFD.Entities.Set.Flu_FieldFunc.GenLoadCpmFunc("Cp", v0.v0, ass.PathData.CpFieldFullPath);
+
+            }
+
+            var bounds = ass.Comps.Select(x => x.ToFluent()).ToList();
+            var probesGen = probes.Select(x => x).ToList();
+
+            // Probes get one-based tags in list order; after the flatten above, moving an upstream
+            // branch renumbers every probe.
+            var i1 = 1;
+            foreach (var i in probesGen)
+            {
+                i.PointTag = i1;
+                i1++;
+            }
+            var names = probes.Select(x => x.ReportDefineName).ToList();
+
+            var reportFile = new Telretix.CFD.Entities.Output.Flu_ReportFile("ixviren", ass.PathData.fluentReportName, names, set.SteayStatus);
+
+            FluentHelper frr = new FluentHelper(ass.PathData.FluentPath,
+                bounds,
+                new Telretix.CFD.Entities.Set.Flu_Model_Viscous(set.Viscous),
+               new Telretix.CFD.Entities.Set.Flu_Define_SteadyStatus(set.SteayStatus),
+               probesGen,
+               reportFile,
+               zoneProbes.Fileds?.Select(x=>(int)x).ToList(),
+               set,
+               transSetter)
+            {
+                transSaveFreq = zoneProbes.SaveFrequence
+            };
+
+            // The existence check comes after the helper is built but before any script is
+            // written, so a missing executable stops the run with only a warning.
+            if (!File.Exists(ass.PathData.FluentPath))
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "fluent.exe未找到，请重新设置！");
+                return;
+            }
+
+            if (run)
+            {
+                    frr.GenTUIFile(ass.PathData.fluentMeshName, ass.PathData.FluentScriptFullPath, exitAfterCompute, ass.PathData.transientExportDirFullPath);
+            }
+
+
+            DA.SetDataList(1, probes);
+            DA.SetData(0, ass);
+
+            // Outputs are set before the solver starts, so downstream components get the assembly
+            // even when the solver is not launched.
+            if (e) frr.Start(ass.PathData.fluentScriptName, ass.PathData.WorkDirectory, runMode, processor);
+
+        }
+        protected override void AppendAdditionalComponentMenuItems(ToolStripDropDown menu)
+        {
+            base.AppendAdditionalComponentMenuItems(menu);
+            Menu_AppendItem(menu, "GUI", (o, e) => func1(o, e, mRunMode.GUI));
+            Menu_AppendItem(menu, "Batch", (o, e) => func1(o, e, mRunMode.Batch));
+            Menu_AppendItem(menu, "Hidden", (o, e) => func1(o, e, mRunMode.Hidden));
+
+
+        }
+        public void func1(Object o, EventArgs e, mRunMode mRunMode)
+        {
+            runMode = mRunMode;
+            DisplayName = runMode.ToString();
+            Message = DisplayName;
+            // Recompute so the new mode takes effect and is shown straight away.
+            ExpireSolution(true);
+
+
+        }
+        /// <summary>
+        /// Each key is read only if present, so older files without a run mode keep the Batch
+        /// default.
+        /// </summary>
+        public override bool Read(GH_IReader reader)
+        {
+            if (reader.ItemExists("flRunmode"))
+            {
+                runMode = (mRunMode)reader.GetInt32("flRunmode");
+            }
+            if (reader.ItemExists("flrunmodeDisplay"))
+            {
+                DisplayName = reader.GetString("flrunmodeDisplay");
+            }
+            return base.Read(reader);
+        }
+
+        public override bool Write(GH_IWriter writer)
+        {
+            writer.SetInt32("flRunmode", (int)runMode);
+            writer.SetString("flrunmodeDisplay", DisplayName);
+            return base.Write(writer);
+
+        }
+    }
+}
