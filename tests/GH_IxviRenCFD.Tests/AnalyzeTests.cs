@@ -76,9 +76,9 @@ namespace GH_IxviRenCFD.Tests
                 "/define/boundary-conditions/set/pressure-outlet outlet () gauge-pressure no 0 turb-intensity 5 turb-viscosity-ratio 10 q\n",
                 "/define/boundary-conditions/zone-type stru0 wall\n", "/define/boundary-conditions/zone-type srfbot wall\n",
                 "/define/boundary-conditions/zone-type side1 symmetry\n", "/define/boundary-conditions/zone-type srftop symmetry\n",
-                "/define/custom-field-functions/define \"cp\" \"pressure/61.25\"\n",
+                "/define/custom-field-functions/define \"Cp\" \"pressure/61.25\"\n",
                 "/surface/point-surface point-1 0.005 0.005 0.012\n",
-                "/solve/report-definitions/add point-1-Cp surface-vertexavg surface-names point-1 () field cp q\n",
+                "/solve/report-definitions/add point-1-Cp surface-vertexavg surface-names point-1 () field Cp q\n",
                 "/solve/report-files/add ixviren report-defs point-1-Cp () file-name \"ixviren.out\" frequency-of iteration frequency 1 q\n",
                 "/solve/report-definitions/add drag force force-vector 1 0 0 thread-names stru0 () q\n",
                 "/solve/report-files/add forces report-defs point-1-Cp drag () file-name \"forces.out\" frequency-of iteration frequency 2 q\n",
@@ -104,7 +104,7 @@ namespace GH_IxviRenCFD.Tests
             var a = Tunnel();
             var vof = new VOFControler(new DefOfGravity(0, 0, -9.81), new DefOfMultiPhase("air", "water-liquid", true),
                 new List<Flu_Def_Region> { new Flu_Def_Region("water", new TPoint3d(1000, 1000, 500), new TPoint3d(0, 0, 0)) }) { CourantNum = 2, initialTimeStepSize = 0.001 };
-            var recipe = new Recipe_UnSteadyFlow(0.5, 1, 0.01, mViscous.k_epsilon, 500, 15, Flu_Recipe_Base.mInitialMethod.Standard, mPVCoupling.PISO);
+            var recipe = new Recipe_UnSteadyFlow(0.5, 4, 0.01, mViscous.k_epsilon, 90, 15, Flu_Recipe_Base.mInitialMethod.Standard, mPVCoupling.PISO);
             var zone = new ZoneProbe(new List<mReportField> { mReportField.pressure, mReportField.velocity_magnitude }, 0.05);
             var c = Run(a, recipe, (3, zone), (4, vof), (2, new VOFProbe(new TPoint3d(5, 5, 5), mReportField_Vof.vof, mReportType.surface_vertexavg)));
 
@@ -122,11 +122,16 @@ namespace GH_IxviRenCFD.Tests
                 $"/file/transient-export/ascii \"{Path.Combine(export, "zone")}\" () pressure velocity-magnitude q yes yes zone-export flow-time 0.05\n",
                 "/solve/set/p-v-coupling 22\n/solve/initialize/initialize-flow\n/solve/patch water-liquid () water () mp 1\n",
                 "/solve/set/transient-controls/cfl-based-adaptive-time-stepping yes no 2 0.5 0.001 1 1 1e-05 10 0.8 1.2\n",
-                "/solve/set/time-step 0.001\n/solve/dual-time-iterate 500 15\n",
+                "/solve/set/time-step 0.001\n/solve/dual-time-iterate 90 15\n",
             })
                 Assert.Contains(line, jou);
             Assert.True(Directory.Exists(export));
             Assert.True(File.Exists(Log(a)));
+
+            // Without a VOF Setting the recipe's Courant number and initial step drive the stepping.
+            Run(a, recipe, (3, zone));
+            Assert.Contains("/solve/set/transient-controls/cfl-based-adaptive-time-stepping yes no 4 0.5 0.01 1 1 1e-05 10 0.8 1.2\n/solve/set/time-step 0.01\n/solve/dual-time-iterate 90 15\n",
+                File.ReadAllText(a.PathData.FluentScriptFullPath));
         }
 
         [Fact]
@@ -182,10 +187,10 @@ namespace GH_IxviRenCFD.Tests
         {
             var dir = Gh.TempDir();
             var cas = Path.Combine(dir, "ixviren.cas.h5");
-            var c = new Comp_ExportFromFile().Set(0, cas).Set(1, (int)mReportField.pressure, (int)mReportField.x_velocity).Set(2, Fluent).Set(3, true).Solve();
+            var c = new Comp_ExportFromFile().Set(0, cas).Set(1, (int)mReportField.Cp, (int)mReportField.x_velocity).Set(2, Fluent).Set(3, true).Solve();
             var jou = Directory.GetFiles(dir, "*_joufile.out").Single();
             var outfile = (string)c.Out(0);
-            Assert.Equal($"/file/read-case-data {cas}\n/file/export/ascii {outfile} () no pressure x-velocity () no q ()\n/exit ok\n", File.ReadAllText(jou).Replace("\r\n", "\n"));
+            Assert.Equal($"/file/read-case-data {cas}\n/file/export/ascii {outfile} () no Cp x-velocity () no q ()\n/exit ok\n", File.ReadAllText(jou).Replace("\r\n", "\n"));
             Assert.StartsWith($"fluent.exe 3ddp -t1 -g -i \"{jou}\"".Replace("\"", ""), File.ReadAllText(Path.Combine(dir, "fluent.log")));
         }
 
@@ -219,7 +224,7 @@ namespace GH_IxviRenCFD.Tests
             var jou = File.ReadAllText(a.PathData.FluentScriptFullPath);
             Assert.Contains("/define/models/viscous/kw-sst yes\n/define/models/steady yes\n", jou);
             Assert.Contains("vmag yes yes udf \"ixviren_profile\"", jou);
-            Assert.Contains("/define/custom-field-functions/define \"cp\" \"pressure/61.25\"\n", jou);
+            Assert.Contains("/define/custom-field-functions/define \"Cp\" \"pressure/61.25\"\n", jou);
             Assert.Contains("/solve/set/p-v-coupling 20\n/solve/initialize/hyb-initialization\n/solve/iterate 500\n", jou);
             Assert.True(File.Exists(a.PathData.UDFFullPath));
             Assert.StartsWith("fluent.exe 3ddp -t1 -g -i ixviren.jou", File.ReadAllText(Log(a)));

@@ -82,8 +82,17 @@ namespace GH_IxviRenCFD.Tests
         {
             var asm = Run();
             var last = new Comp_ZoneProbeValue().Set(0, asm).Set(1, 0).Set(2, 0.0).Set(3, true).Solve();
-            Assert.Equal(new object[] { new Point3d(0, 0, 0), new Point3d(1, 2, 3) }, last.Outs(0));
+            // the exports hold metres: a millimetre model gets its points back in millimetres
+            Assert.Equal(new object[] { new Point3d(0, 0, 0), new Point3d(1000, 2000, 3000) }, last.Outs(0));
             Assert.Equal(new object[] { 7.0, 8.0 }, last.Outs(1));
+            var doc = Rhino.RhinoDoc.ActiveDoc;
+            var unit = doc.ModelUnitSystem;
+            try
+            {
+                doc.ModelUnitSystem = Rhino.UnitSystem.Meters;
+                Assert.Equal(new Point3d(1, 2, 3), new Comp_ZoneProbeValue().Set(0, asm).Set(1, 0).Set(2, 0.0).Set(3, true).Solve().Outs(0)[1]);
+            }
+            finally { doc.ModelUnitSystem = unit; }
             Assert.Equal(new object[] { 1.0, 2.0 }, new Comp_ZoneProbeValue().Set(0, asm).Set(1, 2).Set(2, 0.1).Set(3, true).Solve().Outs(1));
             var absent = new Comp_ZoneProbeValue().Set(0, asm).Set(1, 5).Set(2, 0.0).Set(3, true).Solve();
             Assert.Contains("density", Error(absent));
@@ -95,7 +104,7 @@ namespace GH_IxviRenCFD.Tests
         {
             var file = Path.Combine(Run().PathData.transientExportDirFullPath, "zone-0.100000");
             var c = new ZoneProbe().ByFile().Set(0, file).Set(1, true).Solve();
-            Assert.Equal(2, c.Outs(0).Count);
+            Assert.Equal(new object[] { new Point3d(0, 0, 0), new Point3d(1000, 0, 0) }, c.Outs(0));
             var tree = c.Params.Output[1].VolatileData;
             Assert.Equal(new[] { "{0}", "{1}" }, tree.Paths.Select(p => p.ToString()));
             Assert.Equal(new object[] { 5.0, 6.0, 1.0, 2.0 }, c.Outs(1));

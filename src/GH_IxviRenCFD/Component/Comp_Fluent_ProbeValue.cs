@@ -179,7 +179,9 @@ namespace GH_IxviRenCFD.Component
                 var k = titles.IndexOf(IxviRenLib.CFD.FluentAssembly.FieldName((mReportField)field));
                 if (xyz.Contains(-1)) throw new System.IO.InvalidDataException("no node coordinates in the export");
                 if (exports != null && k < 0) throw new System.IO.InvalidDataException($"field {(mReportField)field} is not in the export");
-                DA.SetDataList(0, columns[xyz[0]].Select((x, i) => new Point3d(x, columns[xyz[1]][i], columns[xyz[2]][i])));
+                // The journal scaled a millimetre mesh to metres: the points go back to model units.
+                var s = Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem == Rhino.UnitSystem.Millimeters ? 1000 : 1;
+                DA.SetDataList(0, columns[xyz[0]].Select((x, i) => s * new Point3d(x, columns[xyz[1]][i], columns[xyz[2]][i])));
                 if (exports != null) DA.SetDataList(1, columns[k]);
                 else DA.SetDataTree(1, Comp_Fluent_ProbeValue.Tree(ResultReader.Fields(titles).Select(f => columns[titles.IndexOf(IxviRenLib.CFD.FluentAssembly.FieldName(f))])));
             }

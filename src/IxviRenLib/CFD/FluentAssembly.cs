@@ -68,9 +68,9 @@ namespace IxviRenLib.CFD
         string P(TPoint3d p) => $"{F(p.X * Scale)} {F(p.Y * Scale)} {F(p.Z * Scale)}";
 
         /// <summary>
-        /// Fluent's field name of a report field: '_' becomes '-', the custom field Cp is "cp".
+        /// Fluent's field name of a report field: '_' becomes '-'.
         /// </summary>
-        public static string FieldName(mReportField field) => field == mReportField.Cp ? "cp" : field.ToString().Replace("_", "-");
+        public static string FieldName(mReportField field) => field.ToString().Replace("_", "-");
 
         static readonly Dictionary<mViscous, string> ViscousCommands = new Dictionary<mViscous, string>
         {
@@ -187,13 +187,17 @@ namespace IxviRenLib.CFD
             if (IsSteady) L($"/solve/iterate {recipe.IterNum}");
             else
             {
-                var total = recipe is Recipe_UnSteadyFlow u ? u.TotalTime : recipe is Flu_Setting s ? s.TotalTime : 1;
-                var dt = Vof?.initialTimeStepSize ?? (recipe as Recipe_UnSteadyFlow)?.InitialTimeStep ?? total / Math.Max(1, recipe.IterNum);
-                if (Vof != null)
-                    L($"/solve/set/transient-controls/cfl-based-adaptive-time-stepping yes no {F(Vof.CourantNum)} {F(total)} {F(dt)} {Vof.NumOfFixedTimeStep} {Vof.TimeStepSizeUpdateInterval} " +
-                      $"{F(Vof.minTimeStepSize)} {F(Vof.maxTimeStepSize)} {F(Vof.minStepChangeFactor)} {F(Vof.maxStepChangeFactor)}");
+                var u = recipe as Recipe_UnSteadyFlow;
+                var total = u != null ? u.TotalTime : recipe is Flu_Setting s ? s.TotalTime : 1;
+                // Adaptive stepping: the VOF Setting's Courant number and step sizes, else the unsteady
+                // recipe's with the VOF Setting's defaults for the rest.
+                var steps = Vof ?? (u == null ? null : new VOFControler(null, null, null) { CourantNum = u.Courant, initialTimeStepSize = u.InitialTimeStep });
+                var dt = steps?.initialTimeStepSize ?? total / Math.Max(1, recipe.IterNum);
+                if (steps != null)
+                    L($"/solve/set/transient-controls/cfl-based-adaptive-time-stepping yes no {F(steps.CourantNum)} {F(total)} {F(dt)} {steps.NumOfFixedTimeStep} {steps.TimeStepSizeUpdateInterval} " +
+                      $"{F(steps.minTimeStepSize)} {F(steps.maxTimeStepSize)} {F(steps.minStepChangeFactor)} {F(steps.maxStepChangeFactor)}");
                 L($"/solve/set/time-step {F(dt)}");
-                L($"/solve/dual-time-iterate {(int)Math.Ceiling(total / dt - 1e-9)} {recipe.MaxIterNumPerStep}");
+                L($"/solve/dual-time-iterate {u?.IterNum ?? (int)Math.Ceiling(total / dt - 1e-9)} {recipe.MaxIterNumPerStep}");
             }
             if (IsSteady && zoneFields != "")
                 L($"/file/export/ascii \"{Path.Combine(dir, "zone.out")}\" () no {zoneFields} () no q ()");
