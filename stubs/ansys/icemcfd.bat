@@ -12,7 +12,9 @@ done
 if [ -n "$script" ] && [ -f "$script" ]; then
   echo "--- $script" >> "$log"
   cat "$script" >> "$log"
-  msh=$(grep -oE '[^ "{}]+\.msh' "$script" | tail -n 1)
+  # the replay script gives paths in Tcl braces, {...}, which may hold spaces
+  msh=$(grep -oE '\{[^{}]+\.msh\}|[^ "{}]+\.msh' "$script" | tail -n 1)
+  msh=${msh#\{}; msh=${msh%\}}
   [ -n "$msh" ] && printf '(0 "mesh written by the icemcfd.bat stand-in from %s")\n(2 3)\n' "$script" > "$msh"
 fi
 exit 0

@@ -7,8 +7,6 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Data;
 using Rhino.Display;
 using Rhino.Geometry;
-using Telretix.CFD.Entities.AnsysEnum;
-using Telretix.GH.CFD.Data;
 using Xunit;
 using Grey = Telretix.GH.CFD.Extensions.ColorExtentions.GrdType;
 
@@ -26,14 +24,6 @@ namespace GH_IxviRenCFD.Tests
             c.DrawViewportWires(new GH_PreviewArgs(pipeline));
             c.DrawViewportMeshes(new GH_PreviewArgs(pipeline));
             return pipeline.Drawn;
-        }
-
-        static Mesh Square(double s, double z)
-        {
-            var m = new Mesh();
-            m.Vertices.Add(0, 0, z); m.Vertices.Add(s, 0, z); m.Vertices.Add(s, s, z); m.Vertices.Add(0, s, z);
-            m.Faces.AddFace(0, 1, 2, 3);
-            return m;
         }
 
         [Fact]
@@ -102,19 +92,22 @@ namespace GH_IxviRenCFD.Tests
         [Fact]
         public void SurfaceValueAveragesTheNearestPointsPerMesh()
         {
+            // a curved (twisted) surface, z = x y / 10, meshed 10 x 10 and remeshed to 400 quads
+            var twisted = NurbsSurface.CreateFromCorners(new Point3d(0, 0, 0), new Point3d(10, 0, 0), new Point3d(10, 10, 10), new Point3d(0, 10, 0));
             var c = new Comp_SurfaceValue().Prepare()
-                .Set(0, Square(10, 0), new LineCurve(new Point3d(0, 0, 0), new Point3d(1, 0, 0))).Set(1, 1)
-                .Set(2, new Point3d(0, 0, 0), new Point3d(0, 0, 1), new Point3d(0, 0, 2), new Point3d(10, 10, 3))
-                .Set(3, 2.0, 4.0, 9.0, 1.0)
-                .Set(4, (int)Grey.GreyScale).Set(6, 3).Solve();
+                .Set(0, twisted, new LineCurve(new Point3d(0, 0, 0), new Point3d(1, 0, 0))).Set(1, 400)
+                .Set(2, new Point3d(0, 0, 0), new Point3d(0, 0, 10.1)).Set(3, 1.0, 9.0)
+                .Set(4, (int)Grey.GreyScale).Set(6, 1).Solve();
             var mesh = (Mesh)c.Outs(0).Single();
-            Assert.Equal(4, mesh.Vertices.Count);
+            Assert.Equal((400, 441), (mesh.Faces.Count(f => f.IsQuad), mesh.Vertices.Count));
             var values = c.Outs(2).Cast<double>().ToList();
-            for (int i = 0; i < 4; i++)
+            Assert.Equal(441, values.Count);
+            for (int i = 0; i < 441; i++)
             {
                 var v = (Point3d)mesh.Vertices[i];
-                // (10,10) has 1, 2, 4 as its three nearest; every other corner 2, 4, 9
-                double expected = v.DistanceTo(new Point3d(10, 10, 0)) < 1e-9 ? 7 / 3.0 : 5;
+                Assert.InRange(v.Z - v.X * v.Y / 10, -0.03, 0.03); // on the 10 x 10 mesh of the surface
+                // the nearest point's value: (0,0,0) below z = 5.05, (0,0,10.1) above
+                double expected = v.Z < 5.05 ? 1 : 9;
                 Assert.Equal(expected, values[i], 9);
                 Assert.Equal(GreyAt((expected - 1) / 8), mesh.VertexColors[i]);
             }
@@ -124,24 +117,28 @@ namespace GH_IxviRenCFD.Tests
         [Fact]
         public void PreviewAssemblyLabelsEachBoundaryAndDrawsItsEdges()
         {
-            var face = Cube().Surfaces[3].ToBrep(); // x = 0 side
-            var top = NurbsSurface.CreateFromCorners(new Point3d(0, 0, 10), new Point3d(10, 0, 10), new Point3d(10, 10, 10), new Point3d(0, 10, 10));
-            var assembly = new CFDModelAssembly { Comps = new List<BoundaryComponent> { new BoundaryComponent("inlet", face, mBoundaryType.VelocityInlet), new BoundaryComponent("top", top, mBoundaryType.Symmetry) } };
-            var c = new Comp_ViewAssemb().Prepare().Set(0, assembly).Set(1, 7.0).Set(2, 3).Set(3, Color.Red).Solve();
+            // the building is a brep, the six tunnel faces are the tunnel box's surfaces
+            var wt = new Comp_CreateAssemblyFromWindTunnel().Set(0, Cube()).Set(8, Gh.TempDir());
+            wt.ComputeData();
+            var c = new Comp_ViewAssemb().Prepare().Set(0, wt.Out(0)).Set(1, 7.0).Set(2, 3).Set(3, Color.Red).Solve();
 
             var drawn = Wires(c);
             var labels = drawn.Where(d => d.Kind == "Text3d").ToList();
-            Assert.Equal(new[] { "inlet", "top" }, labels.Select(l => l.Text));
+            Assert.Equal(new[] { "stru0", "inlet", "outlet", "side1", "side2", "srfbot", "srftop" }, labels.Select(l => l.Text));
             Assert.All(labels, l => Assert.Equal((Color.Black.ToArgb(), 7.0), (l.Color.ToArgb(), l.Size)));
             var planes = labels.Select(l => (Plane)l.Geometry).ToList();
-            Assert.Equal(new Point3d(0, 5, 5), planes[0].Origin);
-            Assert.Equal(1, Math.Abs(planes[0].ZAxis.X), 9);
-            Assert.Equal(new Point3d(5, 5, 10), planes[1].Origin);
+            Assert.Equal(new Point3d(5, 0, 5), planes[0].Origin);
+            // the inlet is the tunnel's x = -30 face, the top its z = 60 face, each labelled at its centre facing out
+            Assert.Equal((new Point3d(-30, 5, 30), -1.0), (planes[1].Origin, planes[1].ZAxis.X));
+            Assert.Equal((new Point3d(65, 5, 60), 1.0), (planes[6].Origin, planes[6].ZAxis.Z));
             var wires = drawn.Where(d => d.Kind == "Curve").ToList();
-            Assert.Equal(8, wires.Count);
+            Assert.Equal(12 + 6 * 4, wires.Count);
             Assert.All(wires, w => Assert.Equal((Color.Red.ToArgb(), 3.0), (w.Color.ToArgb(), w.Size)));
+            var box = BoundingBox.Empty;
+            foreach (var w in wires.Skip(12)) box.Union(((Curve)w.Geometry).GetBoundingBox(true));
+            Assert.Equal((new Point3d(-30, -50, 0), new Point3d(160, 60, 60)), (box.Min, box.Max));
             Assert.Equal(planes.Select(p => p.PointAt(0.5, 0.5)), c.Outs(0).Cast<Point3d>());
-            Assert.Equal(2, c.Outs(1).Count);
+            Assert.Equal(7, c.Outs(1).Count);
         }
 
         [Fact]

@@ -25,7 +25,7 @@ namespace GH_IxviRenCFD.Tests
         {
             var c = new Comp_CreateAssemblyFromWindTunnel()
                 .Set(0, new Box(Plane.WorldXY, new Interval(0, 10), new Interval(0, 10), new Interval(0, 10)).ToBrep())
-                .Set(8, Gh.TempDir()).Set(9, icem);
+                .Set(8, Path.Combine(Gh.TempDir(), "work dir")).Set(9, icem);
             c.ComputeData();
             return (CFDModelAssembly)c.Out(0);
         }

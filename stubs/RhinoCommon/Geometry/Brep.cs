@@ -130,7 +130,7 @@ namespace Rhino.Geometry
         protected override GeometryBase DuplicateGeometry() => DuplicateBrep();
 
         // Faces in Rhino's order: 0 y-min side, 1 x-max, 2 y-max side, 3 x-min, 4 z-min (bottom), 5 z-max (top),
-        // each with its normal pointing out of the box.
+        // each a degree-1 NurbsSurface, as in Rhino, with its normal pointing out of the box.
         public static Brep CreateFromBox(Box box)
         {
             if (!box.MakeValid()) return null;
@@ -154,9 +154,8 @@ namespace Rhino.Geometry
             };
             foreach (var f in faces)
             {
-                Point3d o = c[f[0]], px = c[f[1]], py = c[f[3]];
-                var plane = new Plane(o, px - o, py - o);
-                var srf = new PlaneSurface(plane, new Interval(0, o.DistanceTo(px)), new Interval(0, o.DistanceTo(py)));
+                // u runs from the first corner to the second, v from the first to the fourth
+                var srf = NurbsSurface.CreateFromCorners(c[f[0]], c[f[1]], c[f[2]], c[f[3]]);
                 b.m_faces.Add(new FaceData { Surface = srf, Outer = f.Select(i => c[i]).ToList() });
             }
             return b;

@@ -266,27 +266,27 @@ namespace Rhino.Geometry
             return true;
         }
 
-        // Quad remeshing of planar meshes: a grid of about TargetQuadCount square-ish quads over the
-        // mesh's region in its plane, keeping the cells whose centres lie on the mesh.
+        // Quad remeshing to about TargetQuadCount quads. A planar mesh gets a grid of square-ish quads
+        // over its region in its plane, keeping the cells whose centres lie on the mesh; any other
+        // mesh (curved or closed) has each of its faces divided into quads (see Subdivide).
         public Mesh QuadRemesh(QuadRemeshParameters parameters)
         {
             if (!IsValid) return null;
             parameters = parameters ?? new QuadRemeshParameters();
+            int target = parameters.TargetQuadCount > 0 ? parameters.TargetQuadCount : 2000;
             var normal = Vector3d.Zero;
             foreach (var t in Triangles()) normal += Vector3d.CrossProduct(t[1] - t[0], t[2] - t[0]);
-            if (!normal.Unitize()) return null;
             var bb = GetBoundingBox(true);
-            var plane = new Plane(bb.Center, normal);
+            var plane = normal.Unitize() ? new Plane(bb.Center, normal) : Plane.Unset;
             double tol = 1e-6 * (1 + bb.Diagonal.Length);
-            if (m_vertices.Any(v => Math.Abs(plane.DistanceTo(v)) > tol))
-                throw new NotImplementedException("issue 7: QuadRemesh of a non-planar mesh");
+            if (!plane.IsValid || m_vertices.Any(v => Math.Abs(plane.DistanceTo(v)) > tol))
+                return Subdivide(target);
             var tris2 = Triangles().Select(t => PolygonMath.ToPlane2d(t, plane)).ToList();
             var local = BoundingBox.Empty;
             foreach (var t in tris2) foreach (var q in t) local.Union(new Point3d(q.X, q.Y, 0));
             double area = tris2.Sum(t => Math.Abs(PolygonMath.SignedArea2d(t)));
             double w = local.Max.X - local.Min.X, h = local.Max.Y - local.Min.Y;
             if (area <= 0 || w <= 0 || h <= 0) return null;
-            int target = parameters.TargetQuadCount > 0 ? parameters.TargetQuadCount : 2000;
             double cell = Math.Sqrt(area / target);
             int nx = Math.Max(1, (int)Math.Round(w / cell)), ny = Math.Max(1, (int)Math.Round(h / cell));
             var result = new Mesh();
@@ -306,6 +306,79 @@ namespace Rhino.Geometry
                     result.Faces.AddFace(Vertex(i, j), Vertex(i + 1, j), Vertex(i + 1, j + 1), Vertex(i, j + 1));
                 }
             if (result.m_faces.Count == 0) return null;
+            result.Normals.ComputeNormals();
+            return result;
+        }
+
+        // Every edge is cut into n equal parts; a quad face becomes an n x n grid of quads on its two
+        // triangles (split along A-C), a triangle three quads from its centroid to its edge midpoints,
+        // each an n/2 x n/2 grid. n (even where there are triangles) is chosen to bring the total near
+        // target. New vertices lie on the input faces and are shared along the input's edges.
+        private Mesh Subdivide(int target)
+        {
+            var topo = Topology;
+            int quads = m_faces.Count(f => f.IsQuad), tris = m_faces.Count - quads;
+            double exact = Math.Sqrt(target / (quads + 0.75 * tris));
+            int n = tris > 0 ? 2 * Math.Max(1, (int)Math.Round(exact / 2)) : Math.Max(1, (int)Math.Round(exact));
+            var result = new Mesh();
+            var made = new Dictionary<(int, int, int), int>();
+            int Add((int, int, int) key, Func<Point3d> at)
+            {
+                if (!made.TryGetValue(key, out int vi)) made[key] = vi = result.Vertices.Add(at());
+                return vi;
+            }
+            Point3d P(int tv) => topo.TopologyPoints[tv];
+            // the point j/n of the way from topology vertex a to b, the same from either side
+            int OnEdge(int a, int b, int j)
+            {
+                if (a > b) { (a, b) = (b, a); j = n - j; }
+                if (j == 0 || j == n) { int v = j == 0 ? a : b; return Add((v, -1, 0), () => P(v)); }
+                return Add((a, b, j), () => P(a) + (double)j / n * (P(b) - P(a)));
+            }
+            void Grid(int size, Func<int, int, int> vertex)
+            {
+                for (int j = 0; j < size; j++)
+                    for (int i = 0; i < size; i++)
+                        result.Faces.AddFace(vertex(i, j), vertex(i + 1, j), vertex(i + 1, j + 1), vertex(i, j + 1));
+            }
+            for (int fi = 0; fi < m_faces.Count; fi++)
+            {
+                var c = topo.FaceTopologyCorners(fi);
+                var p = c.Select(P).ToArray();
+                int Inner((int, int) at, Func<Point3d> point) => Add((-1 - fi, at.Item1, at.Item2), point);
+                if (c.Length == 4)
+                {
+                    Grid(n, (i, j) =>
+                        j == 0 ? OnEdge(c[0], c[1], i) : i == n ? OnEdge(c[1], c[2], j) :
+                        j == n ? OnEdge(c[3], c[2], i) : i == 0 ? OnEdge(c[0], c[3], j) :
+                        Inner((i, j), () =>
+                        {
+                            double s = (double)i / n, t = (double)j / n;
+                            return s >= t ? p[0] + s * (p[1] - p[0]) + t * (p[2] - p[1]) : p[0] + t * (p[3] - p[0]) + s * (p[2] - p[3]);
+                        }));
+                    continue;
+                }
+                int k = n / 2;
+                var g = (p[0] + p[1] + p[2]) / 3.0;
+                // spoke e runs from the midpoint of edge e (corner e to e + 1) to the centroid
+                Point3d Mid(int e) => 0.5 * (p[e] + p[(e + 1) % 3]);
+                int Spoke(int e, int j) =>
+                    j == 0 ? OnEdge(c[e], c[(e + 1) % 3], k) : j == k ? Inner((3, 0), () => g)
+                    : Inner((e, j), () => Mid(e) + (double)j / k * (g - Mid(e)));
+                for (int e = 0; e < 3; e++)
+                {
+                    int prev = (e + 2) % 3;
+                    Point3d v0 = p[e], m1 = Mid(e), m2 = Mid(prev);
+                    Grid(k, (i, j) =>
+                        j == 0 ? OnEdge(c[e], c[(e + 1) % 3], i) : i == 0 ? OnEdge(c[e], c[prev], j) :
+                        i == k ? Spoke(e, j) : j == k ? Spoke(prev, i) :
+                        Inner((3 + e * (k + 1) + i, j), () =>
+                        {
+                            double s = (double)i / k, t = (double)j / k;
+                            return v0 + s * (m1 - v0) + t * (m2 - v0) + s * t * ((g - m1) + (v0 - m2));
+                        }));
+                }
+            }
             result.Normals.ComputeNormals();
             return result;
         }
