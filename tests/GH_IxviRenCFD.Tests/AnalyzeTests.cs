@@ -185,12 +185,12 @@ namespace GH_IxviRenCFD.Tests
         [Fact]
         public void ExportFromFileWritesTheJournalAndStartsFluent()
         {
-            var dir = Gh.TempDir();
+            var dir = Directory.CreateDirectory(Path.Combine(Gh.TempDir(), "my case")).FullName;
             var cas = Path.Combine(dir, "ixviren.cas.h5");
             var c = new Comp_ExportFromFile().Set(0, cas).Set(1, (int)mReportField.Cp, (int)mReportField.x_velocity).Set(2, Fluent).Set(3, true).Solve();
             var jou = Directory.GetFiles(dir, "*_joufile.out").Single();
             var outfile = (string)c.Out(0);
-            Assert.Equal($"/file/read-case-data {cas}\n/file/export/ascii {outfile} () no Cp x-velocity () no q ()\n/exit ok\n", File.ReadAllText(jou).Replace("\r\n", "\n"));
+            Assert.Equal($"/file/read-case-data \"{cas}\"\n/file/export/ascii \"{outfile}\" () no Cp x-velocity () no q ()\n/exit ok\n", File.ReadAllText(jou).Replace("\r\n", "\n"));
             Assert.StartsWith($"fluent.exe 3ddp -t1 -g -i \"{jou}\"".Replace("\"", ""), File.ReadAllText(Path.Combine(dir, "fluent.log")));
         }
 

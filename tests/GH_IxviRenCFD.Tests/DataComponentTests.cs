@@ -138,6 +138,11 @@ namespace GH_IxviRenCFD.Tests
             Assert.Equal(("water", 1.0, 2.0, 3.0, 0.0), (r.Name, r.Max.X, r.Max.Y, r.Max.Z, r.Min.Z));
             Assert.Equal((3.0, 0.1, 4, 0.01, 5.0, 0.5, 1.5, 2), (v.CourantNum, v.initialTimeStepSize, v.NumOfFixedTimeStep, v.minTimeStepSize, v.maxTimeStepSize, v.minStepChangeFactor, v.maxStepChangeFactor, v.TimeStepSizeUpdateInterval));
 
+            // a box on a plane away from the origin keeps its place in the world
+            var placed = new Box(new Plane(new Point3d(10, 20, 30), Vector3d.ZAxis), new Interval(-1, 1), new Interval(-2, 2), new Interval(0, 3));
+            var p = ((VOFControler)c.Set(4, "w").Set(5, placed).Solve().Outs(0).Last()).Regions.Single();
+            Assert.Equal((9.0, 18.0, 30.0, 11.0, 22.0, 33.0), (p.Min.X, p.Min.Y, p.Min.Z, p.Max.X, p.Max.Y, p.Max.Z));
+
             c.Set(4, "a", "b").Solve();
             Assert.Empty(c.Outs(0));
             Assert.Equal("NumOfNames dont match the NumOfZones", c.RuntimeMessages(GH_RuntimeMessageLevel.Error).Single());
@@ -197,6 +202,10 @@ namespace GH_IxviRenCFD.Tests
             Assert.Equal(new object[] { 3.0, 1.0, 2.0 }, c.Outs(3));
             c.Set(0).Prepare().Solve();
             Assert.All(Enumerable.Range(0, 4), i => Assert.Empty(c.Outs(i)));
+
+            // a second branch in the same solution spans its own values only
+            c.Set(0, 3.0, 1.0).Prepare().Solve().Set(0, 7.0, 5.0).Solve();
+            Assert.Equal(new Interval(5, 7), (Interval)c.Outs(0).Last());
         }
 
         [Fact]

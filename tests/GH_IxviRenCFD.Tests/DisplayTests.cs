@@ -40,6 +40,14 @@ namespace GH_IxviRenCFD.Tests
             Assert.Equal(new Point3d(14, 8, 5), ((Line)arrows[1].Geometry).To);
             Assert.Equal(new[] { GreyAt(0), GreyAt(1) }, arrows.Select(a => a.Color));
             Assert.Equal((2.0, 1.0), (arrows[0].Size, arrows[0].Size2));
+
+            // a second branch adds its arrow, and every arrow keeps the colour of its own length
+            c.Set(1, new Point3d(6, 5, 5)).Set(2, new Vector3d(0, 2, 0)).Solve();
+            Assert.Equal(new[] { GreyAt(0), GreyAt(1), GreyAt(0.5) }, Wires(c).Where(d => d.Kind == "Arrow").Select(a => a.Color));
+
+            // without geometry there is no zone and nothing is drawn
+            var none = new Comp_BlockVector().Prepare().Set(1, new Point3d(5, 5, 5)).Set(2, new Vector3d(1, 0, 0)).Solve();
+            Assert.DoesNotContain(Wires(none), d => d.Kind == "Arrow");
         }
 
         [Fact]
@@ -62,6 +70,12 @@ namespace GH_IxviRenCFD.Tests
                 Assert.Equal(GreyAt(nearOrigin ? 0 : 1), a.Color);
             }
             Assert.Equal(new[] { 2.5, 7.5 }, arrows.Select(a => ((Line)a.Geometry).From.X).Distinct().OrderBy(x => x));
+
+            // an open brep has no volume to slice: nothing is drawn
+            var open = new Comp_IsoSuraceVectors().Prepare()
+                .Set(0, new PlaneSurface(Plane.WorldXY, new Interval(0, 10), new Interval(0, 10)).ToBrep()).Set(1, Plane.WorldXY)
+                .Set(3, new Point3d(0, 0, 5)).Set(4, new Vector3d(0, 0, 1)).Solve();
+            Assert.DoesNotContain(Wires(open), d => d.Kind == "Arrow");
         }
 
         [Fact]
@@ -166,6 +180,7 @@ namespace GH_IxviRenCFD.Tests
             input.AddVolatileDataList(new GH_Path(0, 0), Enumerable.Range(0, 5).Select(i => (object)P(i, 0)).ToList());
             input.AddVolatileDataList(new GH_Path(0, 1), new object[] { P(0, 1), P(1, 1), P(2, 1) });
             input.AddVolatileDataList(new GH_Path(0, 2), new object[] { P(1, 2) });
+            input.AddVolatileDataList(new GH_Path(0, 3), new object[0]); // an empty row joins nothing
             input.AddVolatileDataList(new GH_Path(1, 0), new object[] { P(0, 5), P(1, 5) });
             input.AddVolatileDataList(new GH_Path(1, 1), new object[] { P(0, 6), P(1, 6) });
             var meshes = c.Solve().Outs(0).Cast<Mesh>().ToList();

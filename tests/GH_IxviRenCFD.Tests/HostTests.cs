@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using DralaRo.CFD.Components._06_Utility._8;
 using GH_IxviRenCFD.Component;
@@ -5,12 +6,23 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Telretix.CFD.Entities.AnsysEnum;
 using Telretix.CFD.Entities.Set.recipe;
+using Telretix.GH.CFD.myAttribute;
+using Telretix.GH.CFD.Template;
 using Xunit;
 
 namespace GH_IxviRenCFD.Tests
 {
     public class HostTests
     {
+        /// <summary>A component whose fields are lists of enum values, as the field table allows.</summary>
+        class FieldList : IxviRenCompBase
+        {
+            [telretixParam2(eIOType.Input, 1, "fields")] List<mReportField> fields;
+            [telretixParam2(eIOType.Output, 1, "fields")] List<mReportField> kept;
+            public FieldList() : base("Fields", "Fields", "", "06.Utility") { }
+            protected override void Compute(IGH_DataAccess DA) => kept = fields.Where(f => f != mReportField.Cp).ToList();
+        }
+
         [Fact]
         public void LicensedComponentsRefuseToSolveAfterTheCutoff()
         {
@@ -45,6 +57,10 @@ namespace GH_IxviRenCFD.Tests
 
             var steady = (Recipe_SteadyFlow)recipe.Set(0, (int)mViscous.laminar).Solve().Out(0);
             Assert.Equal((mViscous.laminar, 500, mPVCoupling.Coupled), (steady.Viscous, steady.IterNum, steady.PVCoupling));
+
+            // a list of enum values comes in from and goes out as their numbers
+            var fields = new FieldList().Set(0, (int)mReportField.Cp, (int)mReportField.x_velocity).Solve();
+            Assert.Equal(new object[] { (int)mReportField.x_velocity }, fields.Outs(0));
         }
     }
 }

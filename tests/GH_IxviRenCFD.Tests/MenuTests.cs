@@ -10,6 +10,7 @@ using GH_IxviRenCFD.Component;
 using Grasshopper.GUI;
 using Grasshopper.GUI.Canvas;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Parameters;
 using IxviRenLib.CFD;
 using Rhino.Geometry;
 using Telretix.CFD;
@@ -139,8 +140,11 @@ namespace GH_IxviRenCFD.Tests
         public void BoundaryModesRebuildInputsAndGiveTheirType(string item, mBoundaryType type, string inputs)
         {
             var c = new Boundary();
+            var source = new Param_GenericObject();
+            c.Params.Input[0].AddSource(source);
             Click(c, item);
             SolvedOnceBehindCheck(c, c.Seen);
+            Assert.Empty(source.Recipients);
             Assert.Equal(inputs, c.Seen.Names(c.Seen.In));
             Assert.Equal((type, type.ToString()), (c.crtMode, c.Seen.Message));
 
@@ -169,7 +173,13 @@ namespace GH_IxviRenCFD.Tests
             Assert.Equal("Wind Tunnel Assembly,Surface Recorder,Field,FlowTime,Toggle", c.Seen.Names(c.Seen.In));
             Assert.Equal(("Point,Results", "General", GH_ParamAccess.list), (c.Seen.Names(c.Seen.Out), c.Seen.Message, c.Seen.Out[1].Access));
 
+            // switching layout takes the old parameters away with their wires
+            c.Seen.Restore(c);
+            var (source, recipient) = (new Param_GenericObject(), new Param_Number());
+            c.Params.Input[0].AddSource(source);
+            recipient.AddSource(c.Params.Output[1]);
             Click(c, "ByFile");
+            Assert.Equal((0, 0), (source.Recipients.Count, recipient.Sources.Count));
             Assert.Equal(("File,Toggle", "Point,Results"), (c.Seen.Names(c.Seen.In), c.Seen.Names(c.Seen.Out)));
             Assert.Equal(("ByFile", GH_ParamAccess.tree, Comp_ZoneProbeValue.mRunmode.ByFile), (c.Seen.Message, c.Seen.Out[1].Access, c.Runmode));
 
@@ -203,6 +213,10 @@ namespace GH_IxviRenCFD.Tests
         [Fact]
         public void MeshingAndRunAnalyzeModesShowAndSaveTheirMode()
         {
+            // saved before any mode was picked from the menu
+            foreach (var fresh in new GH_Component[] { new Comp_Meshing(), new Comp_RunAnalyze(), new Comp_BoundaryComponent(), new GH_IxviRenCFD.Obsolete.Comp_RunAnalysis() })
+                Assert.True(fresh.Write(new GH_Chunk()));
+
             foreach (var (item, mode) in new[] { ("GUI", MeshControler.mWorkMode.gui), ("Batch", MeshControler.mWorkMode.batch) })
             {
                 var c = new Meshing { runmode = mode == MeshControler.mWorkMode.gui ? MeshControler.mWorkMode.batch : MeshControler.mWorkMode.gui };
@@ -269,6 +283,16 @@ namespace GH_IxviRenCFD.Tests
             Assert.Equal((3.5, 0.001, 4, 0.0005, 2.5, 0.7, 1.5, 6),
                 (vof.CourantNum, vof.initialTimeStepSize, vof.NumOfFixedTimeStep, vof.minTimeStepSize, vof.maxTimeStepSize, vof.minStepChangeFactor, vof.maxStepChangeFactor, vof.TimeStepSizeUpdateInterval));
             Assert.Equal(("air", "water-liquid"), (vof.MultiPhase.Phase1, vof.MultiPhase.Phase2));
+
+            // text that is no number keeps that setting; the others are taken and the solution expires
+            WhenShown(f => f is Form_vofSetting, f =>
+            {
+                var d = (Form_vofSetting)f;
+                (d.txt_courant.Text, d.txt_updateInterval.Text, d.txt_maxchangefactors.Text) = ("", "x", 1.4.ToString());
+                d.AcceptButton.PerformClick();
+            });
+            att.RespondToMouseDown(canvas, new GH_CanvasMouseEvent(MouseButtons.Left, new PointF(70, 90)));
+            Assert.Equal((2, 3.5, 6, 1.4), (c.Seen.Solves, c.CourantNum, c.TimeStepSizeUpdateInterval, c.maxStepChangeFactor));
         }
 
         [Fact]

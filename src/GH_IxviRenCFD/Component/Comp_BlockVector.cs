@@ -78,7 +78,7 @@ namespace GH_IxviRenCFD.Component
         {
             BoundingBox box = BoundingBox.Empty;
 
-            // Null entries are skipped; with no valid geometry the box stays empty.
+            // Null entries are skipped; with no valid geometry the box stays empty and nothing is drawn.
             if (geos.IsValid())
             {
                 foreach (var item in geos)
@@ -91,6 +91,7 @@ namespace GH_IxviRenCFD.Component
                     box.Union(item.GetBoundingBox(false));
                 }
             }
+            if (!box.IsValid) return;
 
             BoundingBox bb = box.ToBrep().GetBoundingBox(false);
 
@@ -123,8 +124,9 @@ namespace GH_IxviRenCFD.Component
                 return;
             }
             // Colours are normalised over the lengths inside the zone only, so the shortest vector
-            // there maps to 0 and the longest to 1.
+            // there maps to 0 and the longest to 1; all kept vectors are coloured afresh.
             var iforall = new Interval(dblist.Min(), dblist.Max());
+            _dispcolors.Clear();
             foreach (var item in _dispvec)
             {
                 var dbi = iforall.NormalizedParameterAt(item.Length);

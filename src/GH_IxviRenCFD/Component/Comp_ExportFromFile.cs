@@ -62,7 +62,8 @@ namespace GH_IxviRenCFD.Component
             // the solver by itself.
             if (!run) return;
             var folder = Path.GetDirectoryName(casedatafile);
-            var caseline = "/file/read-case-data " + casedatafile;
+            // Paths are quoted so that a folder name with spaces stays one token for the solver.
+            var caseline = "/file/read-case-data \"" + casedatafile + "\"";
             // The time stamp uses a 12-hour clock with no date or AM/PM, so two runs at the same
             // clock time twelve hours apart, or within one second, reuse the same file name.
             var outfile = $"{Path.Combine(folder, DateTime.Now.ToString("hhmmss") + "_exportfile.out")}";
@@ -72,7 +73,7 @@ namespace GH_IxviRenCFD.Component
 
             // The empty parentheses end the surface and field lists in the solver's text menu, and
             // q leaves the menu. Changing the order breaks the dialogue.
-            var lindata = $"/file/export/ascii {outfile} () no {fieldstr} () no q ()";
+            var lindata = $"/file/export/ascii \"{outfile}\" () no {fieldstr} () no q ()";
 
             var sBuilder = new StringBuilder();
             sBuilder.AppendLine(caseline);

@@ -46,7 +46,8 @@ namespace GH_IxviRenCFD.Component
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            // GetDataList appends to the list, which is why it has to start empty.
+            // GetDataList appends to the list, which is why it has to start empty in each iteration.
+            vals.Clear();
             DA.GetDataList(0, vals);
 
             // Min and Max throw on an empty sequence, so empty input leaves every output unset.

@@ -334,11 +334,11 @@ namespace GH_IxviRenCFD.Component
 
         private void RegistParam(List<Object> iParams, System.Drawing.Bitmap icon, List<Object> oParams = null)
         {
-            // Old inputs are dropped before the new ones are registered, so each mode fully
-            // replaces the layout.
-            if (Params.Input.Count > 0)
+            // Old inputs are unregistered with their wires before the new ones are registered, so
+            // each mode fully replaces the layout.
+            while (Params.Input.Count > 0)
             {
-                Params.Input.Clear();
+                Params.UnregisterInputParameter(Params.Input[0], true);
             }
 
             foreach (var p in iParams)
@@ -370,9 +370,9 @@ namespace GH_IxviRenCFD.Component
             // Outputs stay as they are when none are passed in.
             if (oParams != null)
             {
-                if (Params.Output.Count > 0)
+                while (Params.Output.Count > 0)
                 {
-                    Params.Output.Clear();
+                    Params.UnregisterOutputParameter(Params.Output[0], true);
                 }
 
                 foreach (var p in oParams)

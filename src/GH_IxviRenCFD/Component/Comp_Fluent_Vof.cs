@@ -110,10 +110,10 @@ namespace GH_IxviRenCFD.Component
             for (int i = 0; i < names.Count; i++)
             {
                 var v = boxes[i];
-                // Only the axis-aligned bounds are kept; the box is reduced to its max and min
-                // corners along its own plane axes.
-                TPoint3d max = new TPoint3d(v.X.Max, v.Y.Max, v.Z.Max);
-                TPoint3d min = new TPoint3d(v.X.Min, v.Y.Min, v.Z.Min);
+                // Only the axis-aligned bounds are kept; the box is reduced to the max and min
+                // corners of its world bounding box.
+                TPoint3d max = new TPoint3d(v.BoundingBox.Max.X, v.BoundingBox.Max.Y, v.BoundingBox.Max.Z);
+                TPoint3d min = new TPoint3d(v.BoundingBox.Min.X, v.BoundingBox.Min.Y, v.BoundingBox.Min.Z);
                 // Region names are lower-cased, so names that differ only by case collapse to the
                 // same region name.
                 Flu_Def_Region r1 = new Flu_Def_Region(names[i].ToLower(), max, min);
@@ -188,12 +188,12 @@ namespace GH_IxviRenCFD.Component
 
         /// <summary>
         /// Opens the settings dialog with the current values, then reads every field back after it
-        /// closes, whatever result it returns.
+        /// closes, whatever result it returns; a field that is not a number keeps its value.
         /// </summary>
         public void ClickACtion2()
         {
 
-            Form_vofSetting form_VofSetting = new Form_vofSetting();
+            using Form_vofSetting form_VofSetting = new Form_vofSetting();
             form_VofSetting.txt_courant.Text =CourantNum.ToString();
 
             form_VofSetting.txt_iniTimeStepSize.Text = initialTimeStepSize.ToString();
@@ -204,16 +204,15 @@ namespace GH_IxviRenCFD.Component
             form_VofSetting.txt_maxchangefactors.Text = maxStepChangeFactor.ToString();
             form_VofSetting.txt_updateInterval.Text = TimeStepSizeUpdateInterval.ToString();
             form_VofSetting.ShowDialog();
-            // Double.Parse and int.Parse use the current culture and throw on text they cannot
-            // parse, which leaves some fields updated and others not.
-            CourantNum = Double.Parse( form_VofSetting.txt_courant.Text);
-            initialTimeStepSize =Double.Parse( form_VofSetting.txt_iniTimeStepSize.Text);
-            NumOfFixedTimeStep = int.Parse(form_VofSetting.txt_numOfFixedTimeStep.Text);
-           minTimeStepSize = Double.Parse(form_VofSetting.txt_minTimeStepSize.Text);
-            maxTimeStepSize = Double.Parse( form_VofSetting.txt_MaxTimeStepSize.Text);
-            minStepChangeFactor = Double.Parse(form_VofSetting.txt_minchangefactors.Text);
-            maxStepChangeFactor = Double.Parse( form_VofSetting.txt_maxchangefactors.Text);
-            TimeStepSizeUpdateInterval = int.Parse(form_VofSetting.txt_updateInterval.Text);
+            // Double.TryParse and int.TryParse use the current culture, as ToString above does.
+            CourantNum = Double.TryParse( form_VofSetting.txt_courant.Text, out var d1) ? d1 : CourantNum;
+            initialTimeStepSize =Double.TryParse( form_VofSetting.txt_iniTimeStepSize.Text, out var d2) ? d2 : initialTimeStepSize;
+            NumOfFixedTimeStep = int.TryParse(form_VofSetting.txt_numOfFixedTimeStep.Text, out var i1) ? i1 : NumOfFixedTimeStep;
+           minTimeStepSize = Double.TryParse(form_VofSetting.txt_minTimeStepSize.Text, out var d3) ? d3 : minTimeStepSize;
+            maxTimeStepSize = Double.TryParse( form_VofSetting.txt_MaxTimeStepSize.Text, out var d4) ? d4 : maxTimeStepSize;
+            minStepChangeFactor = Double.TryParse(form_VofSetting.txt_minchangefactors.Text, out var d5) ? d5 : minStepChangeFactor;
+            maxStepChangeFactor = Double.TryParse( form_VofSetting.txt_maxchangefactors.Text, out var d6) ? d6 : maxStepChangeFactor;
+            TimeStepSizeUpdateInterval = int.TryParse(form_VofSetting.txt_updateInterval.Text, out var i2) ? i2 : TimeStepSizeUpdateInterval;
             // The solution is expired so the new time-step values reach the VOFControler output.
             ExpireSolution(true);
         }

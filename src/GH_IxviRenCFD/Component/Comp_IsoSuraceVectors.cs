@@ -64,9 +64,10 @@ namespace GH_IxviRenCFD.Component
         /// <inheritdoc />
         protected override void Compute(IGH_DataAccess DA)
         {
-            // Volume properties are only computed for a closed solid; this file has no null check
-            // here, unlike Comp_IsosurfaceValue.
+            // Volume properties are only computed for a closed solid; a null result means there is
+            // nothing to slice, so the component stops and draws nothing.
             VolumeMassProperties vmp = VolumeMassProperties.Compute(geos);
+            if (vmp == null) return;
             // The slice always passes through the brep centroid with the input plane's normal, so
             // only the plane's direction is used and its origin is ignored. Only the first planar
             // brep built from the joined contours is kept.

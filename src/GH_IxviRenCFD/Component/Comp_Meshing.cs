@@ -207,7 +207,7 @@ namespace GH_IxviRenCFD.Component
 
             writer.SetInt32("icemRunmode", (int)this.runmode);
 
-            writer.SetString("icemunmodeDisplay", this.DisplayName);
+            if (this.DisplayName != null) writer.SetString("icemunmodeDisplay", this.DisplayName);
 
 
             return base.Write(writer);

@@ -345,7 +345,7 @@ namespace GH_IxviRenCFD.Component
             // The mode is stored as its integer value, so reordering mRunMode would change the
             // meaning of saved files.
             writer.SetInt32("flRunmode1", (int)runMode);
-            writer.SetString("flrunmodeDisplay1", DisplayName);
+            if (DisplayName != null) writer.SetString("flrunmodeDisplay1", DisplayName);
             return base.Write(writer);
         }
     }

@@ -274,14 +274,14 @@ namespace GH_IxviRenCFD.Component
             RegistParam(para, null);
         }
         /// <summary>
-        /// All existing inputs are dropped and replaced, so wires on the old inputs are lost. Each
+        /// All existing inputs are unregistered and replaced, so wires on the old inputs are removed. Each
         /// parameter is registered at most once, because a parameter matches only its own type;
         /// objects of any other type are skipped silently. OnParametersChanged must come before
         /// ExpireSolution so the solve sees the new layout.
         /// </summary>
         private void RegistParam(List<object> iParams, System.Drawing.Bitmap icon)
         {
-            base.Params.Input.Clear();
+            while (base.Params.Input.Count > 0) base.Params.UnregisterInputParameter(base.Params.Input[0], true);
             foreach (var op in iParams)
             {
                 if (op is Param_String s)
@@ -374,7 +374,7 @@ namespace GH_IxviRenCFD.Component
             // The mode is stored as its integer value, so reordering mBoundaryType members would
             // change the mode of saved files.
             writer.SetInt32("bctype", (int)this.crtMode);
-            writer.SetString("CFDDisplay", this.DisplayName);
+            if (this.DisplayName != null) writer.SetString("CFDDisplay", this.DisplayName);
             return base.Write(writer);
         }
         public override BoundingBox ClippingBox

@@ -42,7 +42,8 @@ namespace GH_IxviRenCFD.Component
             pt.Simplify(mode);
             for (int i = 0; i < pt.Branches.Count; i++)
             {
-                lll1.Add(pt.Branches[i][0].Value, pt.Paths[i]);
+                // An empty branch stays an empty row, which the pairing below skips.
+                lll1.EnsurePath(pt.Paths[i]).AddRange(pt.Branches[i].Take(1).Select(x => x.Value));
 
                 for (int j = 0; j < pt.Branches[i].Count - 1; j++)
                 {

@@ -257,7 +257,7 @@ namespace GH_IxviRenCFD.Obsolete
         public override bool Write(GH_IWriter writer)
         {
             writer.SetInt32("flRunmode", (int)runMode);
-            writer.SetString("flrunmodeDisplay", DisplayName);
+            if (DisplayName != null) writer.SetString("flrunmodeDisplay", DisplayName);
             return base.Write(writer);
 
         }

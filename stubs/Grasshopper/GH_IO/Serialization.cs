@@ -41,7 +41,8 @@ namespace GH_IO.Serialization
         public bool GetBoolean(string itemName) => Convert.ToBoolean(Get(itemName), CultureInfo.InvariantCulture);
 
         public void SetInt32(string itemName, int itemValue) => m_items[itemName] = itemValue;
-        public void SetString(string itemName, string itemValue) => m_items[itemName] = itemValue;
+        // As GH_IO, a string item needs a value: null is refused.
+        public void SetString(string itemName, string itemValue) => m_items[itemName] = itemValue ?? throw new ArgumentNullException(nameof(itemValue));
         public void SetDouble(string itemName, double itemValue) => m_items[itemName] = itemValue;
         public void SetBoolean(string itemName, bool itemValue) => m_items[itemName] = itemValue;
 

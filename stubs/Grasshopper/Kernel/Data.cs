@@ -102,16 +102,16 @@ namespace Grasshopper
         public List<List<T>> Branches { get; } = new List<List<T>>();
         public IList<GH_Path> Paths => m_paths.AsReadOnly();
 
-        public void Add(T data, GH_Path path)
+        public void Add(T data, GH_Path path) => EnsurePath(path).Add(data);
+
+        public List<T> EnsurePath(GH_Path path)
         {
             int i = m_paths.IndexOf(path);
-            if (i < 0)
-            {
-                m_paths.Add(path);
-                Branches.Add(new List<T>());
-                i = m_paths.Count - 1;
-            }
-            Branches[i].Add(data);
+            if (i >= 0) return Branches[i];
+            m_paths.Add(path);
+            var branch = new List<T>();
+            Branches.Add(branch);
+            return branch;
         }
     }
 }

@@ -211,6 +211,16 @@ namespace Grasshopper.Kernel
             return true;
         }
 
+        public bool UnregisterInputParameter(IGH_Param param, bool isolate) => Unregister(Input, param, isolate);
+        public bool UnregisterOutputParameter(IGH_Param param, bool isolate) => Unregister(Output, param, isolate);
+
+        private static bool Unregister(List<IGH_Param> side, IGH_Param param, bool isolate)
+        {
+            if (!side.Remove(param)) return false;
+            if (isolate) param.IsolateObject();
+            return true;
+        }
+
         public void Clear()
         {
             Input.Clear();

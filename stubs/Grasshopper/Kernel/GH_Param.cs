@@ -73,6 +73,26 @@ namespace Grasshopper.Kernel
             return m_data.EnsurePath(path);
         }
 
+        // Wires: a source feeds this parameter, which is among its recipients.
+        public IList<IGH_Param> Sources { get; } = new List<IGH_Param>();
+        public IList<IGH_Param> Recipients { get; } = new List<IGH_Param>();
+
+        public void AddSource(IGH_Param source)
+        {
+            if (source == null || Sources.Contains(source)) return;
+            Sources.Add(source);
+            source.Recipients.Add(this);
+        }
+
+        // Removes every wire to and from this parameter.
+        public void IsolateObject()
+        {
+            foreach (var s in Sources) s.Recipients.Remove(this);
+            foreach (var r in Recipients) r.Sources.Remove(this);
+            Sources.Clear();
+            Recipients.Clear();
+        }
+
         internal void PersistentDataChanged()
         {
             if (m_fromPersistent) m_data.Clear();

@@ -76,6 +76,10 @@ namespace Grasshopper.Kernel
         void CollectData();
         void AddVolatileDataList(GH_Path path, IEnumerable list);
         void AddVolatileDataTree(IGH_Structure tree);
+        IList<IGH_Param> Sources { get; }
+        IList<IGH_Param> Recipients { get; }
+        void AddSource(IGH_Param source);
+        void IsolateObject();
     }
 
     public interface IGH_VariableParameterComponent

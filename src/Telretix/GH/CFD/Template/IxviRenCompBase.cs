@@ -297,7 +297,14 @@ namespace Telretix.GH.CFD.Template
                 // array after Invoke.
                 _daResult[field.Name] = (bool)GetMethod(field, 0).Invoke(DA, args);
                 var arg = args[1];
-                if (type.IsEnum)
+                if (type.IsEnum && access == GH_ParamAccess.list)
+                {
+                    // A list of enum values arrives as ints and is converted item by item.
+                    var list = (IList)Activator.CreateInstance(field.FieldType);
+                    foreach (var item in (IEnumerable)arg) list.Add(Enum.ToObject(type, item));
+                    arg = list;
+                }
+                else if (type.IsEnum)
                 {
                     // Enum inputs arrive as int and are converted back to the field's enum type
                     // before the field is assigned.
@@ -317,8 +324,9 @@ namespace Telretix.GH.CFD.Template
                 object temp = field.GetValue(this);
                 var type = GetElementType(field.FieldType, out var access);
                 // Enum outputs are written as int so they match the integer parameter that was
-                // registered for them.
-                if (type.IsEnum) temp = Convert.ToInt32(Convert.ChangeType(temp, Enum.GetUnderlyingType(type)));
+                // registered for them; a list is written item by item.
+                if (type.IsEnum && access == GH_ParamAccess.list) temp = ((IEnumerable)temp)?.Cast<object>().Select(x => Convert.ToInt32(x)).ToList();
+                else if (type.IsEnum) temp = Convert.ToInt32(Convert.ChangeType(temp, Enum.GetUnderlyingType(type)));
                 GetMethod(field, 1).Invoke(DA, new object[] { index++, temp});
             }
         }
