@@ -75,9 +75,9 @@ namespace GH_IxviRenCFD
                     switch (value.Type)
                     {
                         case JTokenType.Integer:
-                            // Value<int> throws on integers beyond the Int32 range; the exception
-                            // is caught below and shown as an error.
-                            result = value.Value<int>();
+                            // Integers beyond the Int32 range are given as Int64.
+                            long n = value.Value<long>();
+                            result = n >= int.MinValue && n <= int.MaxValue ? (object)(int)n : n;
                             break;
                         case JTokenType.Float:
                             result = value.Value<double>();

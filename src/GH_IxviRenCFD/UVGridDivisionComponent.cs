@@ -66,6 +66,8 @@ namespace GH_IxviRenCFD
                 // Each Brep face meshes separately; appending them into one mesh lets the grid be
                 // laid over the bounding box of the whole Brep.
                 Mesh[] meshes = Mesh.CreateFromBrep(brep, MeshingParameters.Default);
+                // Meshing can fail and give null; there is then nothing to divide.
+                if (meshes == null) return;
                 Mesh combinedMesh = new Mesh();
                 foreach (var m in meshes)
                 {

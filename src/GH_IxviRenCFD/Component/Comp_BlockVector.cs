@@ -78,7 +78,8 @@ namespace GH_IxviRenCFD.Component
         {
             BoundingBox box = BoundingBox.Empty;
 
-            // Null entries are skipped; with no valid geometry the box stays empty and nothing is drawn.
+            // Null entries are skipped; with no valid geometry the box stays empty and nothing is
+            // drawn.
             if (geos.IsValid())
             {
                 foreach (var item in geos)

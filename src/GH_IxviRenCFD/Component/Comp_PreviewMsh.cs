@@ -122,12 +122,10 @@ namespace GH_IxviRenCFD.Component
                     if (System.Text.RegularExpressions.Regex.IsMatch(lines[i], pattern))
                     {
 
-                        // The coordinates are split on single spaces, so each line must start with
-                        // the number and use exactly one space between fields, even though the
-                        // pattern allows any whitespace.
-                        double x = double.Parse(lines[i].Split(' ')[0]);
-                        double y = double.Parse(lines[i].Split(' ')[1]);
-                        double z = double.Parse(lines[i].Split(' ')[2]);
+                        // The coordinates are split on any run of whitespace, as the pattern allows.
+                        double x = double.Parse(lines[i].Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[0]);
+                        double y = double.Parse(lines[i].Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[1]);
+                        double z = double.Parse(lines[i].Split((char[])null, StringSplitOptions.RemoveEmptyEntries)[2]);
                         result.Add((x, y, z));
                     }
 

@@ -84,7 +84,7 @@ namespace GH_IxviRenCFD.Component
 
         void handler(object sender, EventArgs e)
         {
-            System.Windows.Forms.FolderBrowserDialog fd = new System.Windows.Forms.FolderBrowserDialog();
+            using System.Windows.Forms.FolderBrowserDialog fd = new System.Windows.Forms.FolderBrowserDialog();
             if (fd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 dir = fd.SelectedPath;

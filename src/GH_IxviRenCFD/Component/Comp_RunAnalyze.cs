@@ -87,8 +87,8 @@ namespace GH_IxviRenCFD.Component
         protected override void Compute(IGH_DataAccess DA)
         {
             // Everything below runs only when write is true, so with write false the outputs are
-            // never assigned this solve.
-            if (write)
+            // never assigned this solve; runIt without write is refused with an error.
+            if (write || run)
             {
                 //先清理环境
 
@@ -151,9 +151,14 @@ namespace GH_IxviRenCFD.Component
                 bool flag2 = zoneressstuff?.Fileds?.Any(y => y == mReportField.Cp) == true;
                 if (flag || flag2)
                 {
-                    // First throws if no inlet exists; this is reached only when Cp was requested,
-                    // and Cp is normalised by the inlet reference velocity v0 with density 1.225.
-                    var ipt = assembly.Comps.First(x => x.BoundaryType == mBoundaryType.inlet).Vel_Profile;
+                    // This is reached only when Cp was requested, and Cp is normalised by the inlet
+                    // reference velocity v0 with density 1.225; without an inlet it is refused.
+                    var ipt = assembly.Comps.FirstOrDefault(x => x.BoundaryType == mBoundaryType.inlet)?.Vel_Profile;
+                    if (ipt == null)
+                    {
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Cp需要带风剖面的速度入口（inlet）边界！");
+                        return;
+                    }
                     Flu_FieldFunc.GenLoadCpmFunc("Cp", ipt.v0, assembly.PathData.CpFieldFullPath, 1.225);
                 }
 

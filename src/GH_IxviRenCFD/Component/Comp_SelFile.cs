@@ -41,7 +41,7 @@ namespace GH_IxviRenCFD.Component
 
         void fileHandler(object sender, EventArgs e)
         {
-            var fpt = new OpenFileDialog();
+            using var fpt = new OpenFileDialog();
             if (fpt.ShowDialog() == DialogResult.OK)
             {
                 outfile = fpt.FileName;
@@ -51,7 +51,7 @@ namespace GH_IxviRenCFD.Component
         }
         void directoryHandler(object sender, EventArgs e)
         {
-            var fpt = new System.Windows.Forms.FolderBrowserDialog();
+            using var fpt = new System.Windows.Forms.FolderBrowserDialog();
 
             if (fpt.ShowDialog() == DialogResult.OK)
             {

@@ -73,12 +73,11 @@ namespace GH_IxviRenCFD.Component
                     // Only the first face of a brep sets the label position and orientation.
                     var surface = brp.Surfaces.First();
                     var area = AreaMassProperties.Compute(surface);
-                    // The plane normal is taken at the middle of the surface domain, 0.5 in
-                    // normalized form, while the origin is the area centroid.
-                    surface.GetSurfaceParameterFromNurbsFormParameter(0.5, 0.5, out double u, out double v);
-                    // A failed area computation ends the whole loop, so later components get no
-                    // label and no outline.
-                    if (area == null) { break; }
+                    // The plane normal is taken at the middle of the surface domain, while the
+                    // origin is the area centroid.
+                    surface.GetSurfaceParameterFromNurbsFormParameter(surface.Domain(0).Mid, surface.Domain(1).Mid, out double u, out double v);
+                    // A failed area computation skips only this component's label and outline.
+                    if (area == null) { continue; }
                     var AreaCentroid = area.Centroid;
                     var vector = brp.Surfaces[0].NormalAt(u, v);
                     // Dictionary keys are component names; a repeated name throws when added.
@@ -89,8 +88,8 @@ namespace GH_IxviRenCFD.Component
                 {
 
                     var area = AreaMassProperties.Compute(nurbs);
-                    nurbs.GetSurfaceParameterFromNurbsFormParameter(0.5, 0.5, out double u, out double v);
-                    if (area == null) { break; }
+                    nurbs.GetSurfaceParameterFromNurbsFormParameter(nurbs.Domain(0).Mid, nurbs.Domain(1).Mid, out double u, out double v);
+                    if (area == null) { continue; }
                     var AreaCentroid = area.Centroid;
                     var vector = nurbs.NormalAt(u, v);
                     mypost.Add(item.Name, new Plane(AreaCentroid, vector));

@@ -317,7 +317,8 @@ namespace GH_IxviRenCFD.Component
         #region VarParamMaintenance
         public bool CanInsertParameter(GH_ParameterSide side, int index)
         {
-            return true;
+            // Inputs are only appended, as SolveInstance reads the mode's inputs at fixed indices.
+            return side == GH_ParameterSide.Output || index >= Params.Input.Count;
         }
         /// <summary>
         /// The geometry input at index 0 can never be removed; any other input can, even though

@@ -161,9 +161,14 @@ namespace GH_IxviRenCFD.Obsolete
 
             if (hasCpField || zoneHasCpField)
             {
-                // First throws if no velocity inlet exists, so Cp output requires at least one
-                // velInlet boundary.
-                var v0 = ass.Comps.First(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.velInlet).Vel_Profile;
+                // Cp output requires at least one velInlet boundary with a profile; without one it
+                // is refused.
+                var v0 = ass.Comps.FirstOrDefault(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.velInlet)?.Vel_Profile;
+                if (v0 == null)
+                {
+                    AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Cp需要带风剖面的速度入口（inlet）边界！");
+                    return;
+                }
                 Telretix.CFD.Entities.Set.Flu_FieldFunc.GenLoadCpmFunc("Cp", v0.v0, ass.PathData.CpFieldFullPath);
 
             }

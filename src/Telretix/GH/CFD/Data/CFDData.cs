@@ -122,9 +122,8 @@ namespace Telretix.GH.CFD.Data
 
         public override string ToString()
         {
-            // ToString dereferences Comps, and that throws when the parameterless constructor left
-            // it null.
-            return $"Comps:{Comps.Count}| Body:{Point.ToString()}";
+            // The parameterless constructor leaves Comps null, which counts as no components.
+            return $"Comps:{Comps?.Count ?? 0}| Body:{Point.ToString()}";
         }
 
         public CFDModelAssembly() { }

@@ -17,7 +17,7 @@ namespace Telretix.GH.CFD.Extensions
             if (mesh == null)
                 return new List<Mesh>();
 
-            // One mesh per face, as Rhino's Explode of a welded grid gives its faces.
+            // One mesh per face, welded or not, so each grid cell is its own piece.
             return mesh.Faces.Select(f => { var m = new Mesh(); m.Vertices.AddVertices((f.IsQuad ? new[] { f.A, f.B, f.C, f.D } : new[] { f.A, f.B, f.C }).Select(i => mesh.Vertices[i])); m.Faces.AddFace(f.IsQuad ? new MeshFace(0, 1, 2, 3) : new MeshFace(0, 1, 2)); return m; }).ToList();
         }
         

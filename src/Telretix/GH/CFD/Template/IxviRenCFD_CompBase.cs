@@ -268,7 +268,8 @@ namespace Telretix.GH.CFD.Template
         /// <summary>
         /// 按键的攻击 false 
         /// </summary>
-        public List<bool> flags => ColorOn.Select(x => false).ToList();
+        public List<bool> flags => _flags ??= ColorOn.Select(x => false).ToList();
+        private List<bool> _flags;
         /// <summary>
         /// 按键的数量
         /// </summary>
@@ -312,15 +313,13 @@ namespace Telretix.GH.CFD.Template
                     using (GH_Capsule bt = GH_Capsule.CreateCapsule(rec, flags[i] ? ColorOFF[i] : ColorOn[i]))
                         bt.Render(graphics, Selected, Owner.Locked, Owner.Hidden);
                     //渲染名字
-                    graphics.DrawString(
-                        ButtonText[i],
-                        new Font(GH_FontServer.ConsoleSmall, FontStyle.Bold),
-                        Brushes.White, rec,
-                        new StringFormat
-                        {
-                            Alignment = StringAlignment.Center,
-                            LineAlignment = StringAlignment.Center
-                        });
+                    using var font = new Font(GH_FontServer.ConsoleSmall, FontStyle.Bold);
+                    using var format = new StringFormat
+                    {
+                        Alignment = StringAlignment.Center,
+                        LineAlignment = StringAlignment.Center
+                    };
+                    graphics.DrawString(ButtonText[i], font, Brushes.White, rec, format);
                 }
 
             }
