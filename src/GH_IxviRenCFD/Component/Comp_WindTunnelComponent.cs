@@ -274,7 +274,7 @@ namespace GH_IxviRenCFD.Component
             RegistParam(para, null);
         }
         /// <summary>
-        /// All existing inputs are unregistered and replaced, so wires on the old inputs are removed. Each
+        /// All existing inputs are unregistered with their wires and replaced. Each
         /// parameter is registered at most once, because a parameter matches only its own type;
         /// objects of any other type are skipped silently. OnParametersChanged must come before
         /// ExpireSolution so the solve sees the new layout.
