@@ -79,7 +79,7 @@ namespace Grasshopper.Kernel
 
         public void AddSource(IGH_Param source)
         {
-            if (source == null || Sources.Contains(source)) return;
+            if (Sources.Contains(source)) return;
             Sources.Add(source);
             source.Recipients.Add(this);
         }
