@@ -86,11 +86,11 @@ namespace Telretix.GH.CFD.Template
             {
                 // Passing true lets a subclass inherit the attribute from a base class, so one
                 // attribute can serve a whole family of components.
-                var attField = GetType().GetCustomAttribute(typeof(TCFDDataAttribute), true);
+                var attField = GetType().GetCustomAttribute<TCFDDataAttribute>(true);
                 if (attField != null)
                 {
                     // With no attribute the component has no icon rather than a fallback image.
-                    return (attField as TCFDDataAttribute).Icon;
+                    return attField.Icon;
                 }
                 else return null;
             }
@@ -106,12 +106,12 @@ namespace Telretix.GH.CFD.Template
             {
                 // The attribute is looked up again on every read; nothing is cached between the
                 // Icon, Exposure and ComponentGuid getters.
-                var attField = GetType().GetCustomAttribute(typeof(TCFDDataAttribute), true);
+                var attField = GetType().GetCustomAttribute<TCFDDataAttribute>(true);
                 if (attField != null)
                 {
                     // The stored value is cast straight to GH_Exposure, so it must hold a value
                     // that enum defines.
-                    return (GH_Exposure)((attField as TCFDDataAttribute).Exposure);
+                    return (GH_Exposure)attField.Exposure;
                 }
                 else return GH_Exposure.primary;  
             }
@@ -126,12 +126,12 @@ namespace Telretix.GH.CFD.Template
             {
                 // Every component type needs its own attribute with a distinct Guid, because
                 // Grasshopper identifies component types by this value.
-                var attField = GetType().GetCustomAttribute(typeof(TCFDDataAttribute), true);
+                var attField = GetType().GetCustomAttribute<TCFDDataAttribute>(true);
                 if (attField != null)
                 {
                     // Without the attribute this returns the all-zero Guid, and every component
                     // type that lacks one shares that identifier.
-                    return (attField as TCFDDataAttribute).Guid;
+                    return attField.Guid;
                 }
                 else return default(Guid);
             }
@@ -193,20 +193,20 @@ namespace Telretix.GH.CFD.Template
         {
             // Grasshopper calls this to build the canvas attributes, so this is where the button
             // drawing and click handling are attached to the component.
-            m_attributes = new CompAtt1(this);
+            m_attributes = new CompBaseWithButtonAttribute(this);
         }
     }
 
     /// <summary>
-    /// 这个类是第一个类的 组件属性类，需要在CreatAttributes函数中初始化
+    /// 这个类是IxviRenCFD_CompBaseWithButton的组件属性类，需要在CreateAttributes函数中初始化
     /// </summary>
-    public class CompAtt1 : MultiButtonAttribute
+    public class CompBaseWithButtonAttribute : MultiButtonAttribute
     {
         /// <summary>
         /// 这个类是实例化一个组件属性类
         /// </summary>
         /// <param name="component"></param>
-        public CompAtt1(IGH_Component component) : base(component)
+        public CompBaseWithButtonAttribute(IGH_Component component) : base(component)
         {
 
         }
@@ -342,7 +342,6 @@ namespace Telretix.GH.CFD.Template
                 // the default behaviour.
                 if (e.Button == System.Windows.Forms.MouseButtons.Left && rec.Contains(e.CanvasLocation))
                 {
-                    var oldFlags = new List<object>(ButtonText);
                     // The handler gets the canvas and the mouse event, and any exception it throws
                     // is not caught here.
                     ButtonClickHandlers[i].Invoke(sender, e);

@@ -31,8 +31,8 @@ namespace Telretix.GH.CFD.Template
         /// The category can be overridden, but the " (IxviRenCFD)" suffix is always added to the
         /// name and nickname.
         /// </summary>
-        public IxviRenCompBase(String name, String nickname, String description, string subCategory,String Categoty="IxviRenCFD")
-         : base(name, nickname, description, Categoty, subCategory)
+        public IxviRenCompBase(String name, String nickname, String description, string subCategory,String category="IxviRenCFD")
+         : base(name, nickname, description, category, subCategory)
          {
             this.Name += " (IxviRenCFD)";
             this.NickName += " (IxviRenCFD)";

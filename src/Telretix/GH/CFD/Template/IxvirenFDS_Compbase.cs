@@ -78,10 +78,10 @@ namespace Telretix.GH.CFD.Template
             {
                 // Metadata is read from a TCFDDataAttribute on the concrete type; inherit=true
                 // lets a subclass reuse the attribute declared on a base class.
-                var narttr = GetType().GetCustomAttribute(typeof(TCFDDataAttribute),true);
-                if (narttr is not null)
+                var attribute = GetType().GetCustomAttribute<TCFDDataAttribute>(true);
+                if (attribute is not null)
                 {
-                    return (narttr as TCFDDataAttribute).Icon;
+                    return attribute.Icon;
 
                 }
                 // With no attribute the component shows no icon.
@@ -93,12 +93,12 @@ namespace Telretix.GH.CFD.Template
         {
             get
             {
-                var narttr = GetType().GetCustomAttribute(typeof(TCFDDataAttribute), true);
-                if (narttr is not null)
+                var attribute = GetType().GetCustomAttribute<TCFDDataAttribute>(true);
+                if (attribute is not null)
                 {
                     // The stored exposure is cast straight to GH_Exposure, so an integer that
                     // matches no flag is still accepted as it stands.
-                    return (GH_Exposure)(narttr as TCFDDataAttribute).Exposure ;
+                    return (GH_Exposure)attribute.Exposure;
                 }
                 return GH_Exposure.primary;
 
@@ -108,10 +108,10 @@ namespace Telretix.GH.CFD.Template
         {
             get
             {
-                var narttr = GetType().GetCustomAttribute(typeof(TCFDDataAttribute), true);
-                if (narttr is not null)
+                var attribute = GetType().GetCustomAttribute<TCFDDataAttribute>(true);
+                if (attribute is not null)
                 {
-                    return (narttr as TCFDDataAttribute).Guid;
+                    return attribute.Guid;
                 }
                 // Without the attribute every such component reports Guid.Empty, so Grasshopper
                 // cannot tell those components apart.

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using Grasshopper.Kernel;
 using Telretix.GH.CFD.myAttribute;
 
 namespace Telretix.GH.CFD.Template
@@ -12,7 +13,7 @@ namespace Telretix.GH.CFD.Template
     {
         public Guid Guid { get; set; }
         public Bitmap Icon { get; set; }
-        public int Exposure { get; set; } = 2;
+        public int Exposure { get; set; } = (int)GH_Exposure.primary;
 
         public TCFDDataAttribute() { }
 

@@ -78,7 +78,7 @@ namespace Telretix.GH.CFD.myAttribute
                 Icon = bmp;
             }
             // The exposure integer is cast without range checking. In Grasshopper's flags, 8 is
-            // the quarternary panel.
+            // the tertiary panel.
             Exposure = (GH_Exposure)exposure;
         }
     }
