@@ -11,7 +11,7 @@ namespace GH_IxviRenCFD
     /// Identifier attribute for this component; the GUID string must stay fixed or saved
     /// definitions lose the link to it.
     /// </summary>
-    [TCFDData("{89A74281-7D26-4FA5-993C-1ED5F94555C7}", "", 2)]
+    [TCFDData("{89A74281-7D26-4FA5-993C-1ED5F94555C7}", "", (int)GH_Exposure.primary)]
     public class UVGridDivisionComponent : IxvirenCFD_CompBase
     {
         /// <summary>

@@ -16,7 +16,7 @@ using System.Collections.Generic;
 
 namespace GH_IxviRenCFD.Component
 {
-    [TData("AD1BFC5B-67C5-431F-A2EE-152641467A2C", "zonevec", 8)]
+    [TData("AD1BFC5B-67C5-431F-A2EE-152641467A2C", "zonevec", (int)GH_Exposure.tertiary)]
     public class Comp_BlockVector : IxviRenCompBase
     {
         #region inputs

@@ -7,7 +7,7 @@ namespace GH_IxviRenCFD.Component
     /// <summary>
     /// Splits a boundary component into name, geometry and boundary type.
     /// </summary>
-    [TCFDData("{422CE624-086A-4538-9AE4-C58455F32424}", "deconstruc_Comp", 8)]
+    [TCFDData("{422CE624-086A-4538-9AE4-C58455F32424}", "deconstruc_Comp", (int)GH_Exposure.tertiary)]
     public class Comp_DeconstructBoundaryComp : IxvirenCFD_CompBase
     {
         public Comp_DeconstructBoundaryComp() : base("Deconstruct Boundary Component", "Deconstruct Boundary Component", "分解边界几何", "01.Geometry")

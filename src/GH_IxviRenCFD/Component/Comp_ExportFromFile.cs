@@ -21,7 +21,7 @@ using IxviRenLib.CFD;
 
 namespace GH_IxviRenCFD.Component
 {
-    [TData("{2D85C6A8-3A25-4106-BA20-97A6D422F5AD}", "fromfile", 2)]
+    [TData("{2D85C6A8-3A25-4106-BA20-97A6D422F5AD}", "fromfile", (int)GH_Exposure.primary)]
     public class Comp_ExportFromFile : IxviRenCompBase
     {
         [telretixParam2(eIOType.Input, 1, "*.cas.h5", "", false, GH_DataMapping.None, DefaultValue = "")]

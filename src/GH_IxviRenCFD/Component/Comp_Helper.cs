@@ -6,7 +6,7 @@ using Telretix.GH.CFD.Template;
 
 namespace GH_IxviRenCFD.Component
 {
-    [TData("{54CDAB67-DA86-4842-9C0F-92FB357DC3F0}", "telretix_new_cfd", 2)]
+    [TData("{54CDAB67-DA86-4842-9C0F-92FB357DC3F0}", "telretix_new_cfd", (int)GH_Exposure.primary)]
     public class Comp_Helper : IxviRenCompBase
     {
         [telretixParam2(eIOType.Input, 1, "go", "", DefaultValue = false)]

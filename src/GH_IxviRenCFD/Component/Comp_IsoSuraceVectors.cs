@@ -16,7 +16,7 @@ namespace GH_IxviRenCFD.Component
     /// <summary>
     /// gen iso surface and display values of it
     /// </summary>
-    [TData("FD1BFC5B-67C5-431F-A2EE-152641467A2C", "srfvec", 8)]
+    [TData("FD1BFC5B-67C5-431F-A2EE-152641467A2C", "srfvec", (int)GH_Exposure.tertiary)]
     public class Comp_IsoSuraceVectors : IxviRenCompBase
     {
         #region params

@@ -16,7 +16,7 @@ namespace GH_IxviRenCFD.Component
     /// <summary>
     /// 基于mesh的网格插值方案
     /// </summary>
-    [TData("FD1BFC5B-67C5-431F-A5EE-152641467A2C", "tgkmshfrompoint", 8)]
+    [TData("FD1BFC5B-67C5-431F-A5EE-152641467A2C", "tgkmshfrompoint", (int)GH_Exposure.tertiary)]
     public class Comp_IsosurfaceValue : IxviRenCompBase
     {
         #region params

@@ -8,7 +8,7 @@ using Telretix.GH.CFD.Template;
 
 namespace GH_IxviRenCFD.Component
 {
-    [TData("{E4489BE8-B32E-42BF-84D3-283D72EF47CF}", "randombuilding",4)]
+    [TData("{E4489BE8-B32E-42BF-84D3-283D72EF47CF}", "randombuilding",(int)GH_Exposure.secondary)]
     public class Comp_RandomBuiling : IxviRenCompBase
     {
         [telretixParam2(eIOType.Input, 1, "plane", "")]

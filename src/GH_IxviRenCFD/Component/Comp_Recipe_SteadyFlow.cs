@@ -10,7 +10,7 @@ namespace GH_IxviRenCFD.Component
     /// Collects the steady solver settings into one recipe. The attributes bind the inputs to the
     /// fields in their order numbers.
     /// </summary>
-    [TData("{CFB94036-C688-4D6A-A0C3-EC729DFC1B43}", "steadyflow",2)]
+    [TData("{CFB94036-C688-4D6A-A0C3-EC729DFC1B43}", "steadyflow",(int)GH_Exposure.primary)]
     public class Comp_Recipe_SteadyFlow : IxviRenCompBase 
     {
         [telretixParam2(eIOType.Input, 1, "viscous", "粘性模型", DefaultValue = mViscous.k_omega_SST)]

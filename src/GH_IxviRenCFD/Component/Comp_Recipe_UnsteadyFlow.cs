@@ -10,7 +10,7 @@ namespace GH_IxviRenCFD.Component
     /// Collects the transient solver settings. The attribute indices 1 to 8 set the input order,
     /// which differs from the constructor argument order.
     /// </summary>
-    [TData("{CFB94036-C688-4D6A-A0C4-EC729DFC1B43}", "unsteadyflow", 2)]
+    [TData("{CFB94036-C688-4D6A-A0C4-EC729DFC1B43}", "unsteadyflow", (int)GH_Exposure.primary)]
     public class Comp_Recipe_UnSteadyFlow : IxviRenCompBase
     {
         [telretixParam2(eIOType.Input, 1, "total_time", "求解时长", DefaultValue = 5d)]

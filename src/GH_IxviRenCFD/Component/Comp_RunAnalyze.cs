@@ -31,7 +31,7 @@ namespace GH_IxviRenCFD.Component
     /// input is true.
     /// </summary>
     [TData("{6E03C415-86FA-4D82-AFF4-1BF39C07F95E}",
-    "runanalyze", 2)]
+    "runanalyze", (int)GH_Exposure.primary)]
     public class Comp_RunAnalyze : IxviRenCompBase
     {
         string DisplayName;

@@ -13,7 +13,7 @@ using System.IO;
 
 namespace GH_IxviRenCFD.Component
 {
-    [TData("{EB1B2D7A-7326-4675-9036-8684E8FA23F7}", "selfile", 4)]
+    [TData("{EB1B2D7A-7326-4675-9036-8684E8FA23F7}", "selfile", (int)GH_Exposure.secondary)]
     public class Comp_SelFile : IxviRenCompBase
     {
         #region inputs

@@ -15,7 +15,7 @@ namespace GH_IxviRenCFD.Component
     /// <summary>
     /// 显示表面的计算结果
     /// </summary>
-    [TData("FD1BFC5B-67C5-431F-A5EE-152641467A1C", "srfpressure", 8)]
+    [TData("FD1BFC5B-67C5-431F-A5EE-152641467A1C", "srfpressure", (int)GH_Exposure.tertiary)]
     public class Comp_SurfaceValue : IxviRenCompBase
     {
         #region params

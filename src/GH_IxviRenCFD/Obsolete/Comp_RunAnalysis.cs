@@ -20,7 +20,7 @@ using static Telretix.CFD.Obsolete.FluentHelper;
 namespace GH_IxviRenCFD.Obsolete
 {
     [Obsolete]
-    [TData("F4DFB30D-DC46-45A2-B8BC-CC956A3375FC", "runanalyze", -1)]
+    [TData("F4DFB30D-DC46-45A2-B8BC-CC956A3375FC", "runanalyze", (int)GH_Exposure.hidden)]
     public class Comp_RunAnalysis : IxviRenCompBase
     {
         public string DisplayName;

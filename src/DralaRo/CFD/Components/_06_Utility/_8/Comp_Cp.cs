@@ -5,7 +5,7 @@ using Telretix.GH.CFD.Template;
 
 namespace DralaRo.CFD.Components._06_Utility._8
 {
-    [TData("{68B2844C-72C2-4BA8-A827-FC7E8B664F15}", "Cp1", 8)]
+    [TData("{68B2844C-72C2-4BA8-A827-FC7E8B664F15}", "Cp1", (int)GH_Exposure.tertiary)]
     public class Comp_Cp : IxviRenCompBase
     {
 
