@@ -76,15 +76,5 @@ namespace GH_IxviRenCFD.Tests
                 case BoundaryCond_VelocityInlet v when type == mBoundaryType.VelocityInlet: Assert.Equal(3, v.VelocityMagnitude); break;
             }
         }
-    
-        [Fact]
-        public void BoundaryTypeAliasesReachTheSixTypes()
-        {
-            Assert.All(new[] { mBoundaryType.velocity, mBoundaryType.velocityinletuniform }, t => Assert.Equal(mBoundaryType.VelocityInlet, t));
-            Assert.All(new[] { mBoundaryType.velocityWithUDFProfile, mBoundaryType.velocityinlet, mBoundaryType.inlet, mBoundaryType.velInlet }, t => Assert.Equal(mBoundaryType.VelocityProfile, t));
-            Assert.All(new[] { mBoundaryType.symmetry, mBoundaryType.symm }, t => Assert.Equal(mBoundaryType.Symmetry, t));
-            Assert.All(new[] { mBoundaryType.pressure, mBoundaryType.pressureout, mBoundaryType.pressureoutlet }, t => Assert.Equal(mBoundaryType.PressureOutlet, t));
-            Assert.Equal((mBoundaryType.Outflow, mBoundaryType.Wall), (mBoundaryType.outflow, mBoundaryType.wall));
-        }
     }
 }

@@ -88,7 +88,7 @@ namespace GH_IxviRenCFD.Component
                 {
                     // Names follow the order of non-null items, so nulls leave no gaps: three
                     // inputs with the second null give stru0 and stru1.
-                    BoundaryComponent ss = new BoundaryComponent($"stru{count}", item, mBoundaryType.wall);
+                    BoundaryComponent ss = new BoundaryComponent($"stru{count}", item, mBoundaryType.Wall);
                     bcs.Add(ss);
                     count++;
 
@@ -133,14 +133,14 @@ namespace GH_IxviRenCFD.Component
             Rhino.Geometry.Surface side2 = srfs?.ToList()[2];
             Rhino.Geometry.Surface bot = srfs?.ToList()[4];
             Rhino.Geometry.Surface top = srfs?.ToList()[5];
-            bcs.Add(new BoundaryComponent("front", front, mBoundaryType.wall));
-            bcs.Add(new BoundaryComponent("back", back, mBoundaryType.wall));
-            bcs.Add(new BoundaryComponent("side1", side1, mBoundaryType.wall));
-            bcs.Add(new BoundaryComponent("side2", side2, mBoundaryType.wall));
-            bcs.Add(new BoundaryComponent("srfbot", bot, mBoundaryType.wall));//底面，水域。
+            bcs.Add(new BoundaryComponent("front", front, mBoundaryType.Wall));
+            bcs.Add(new BoundaryComponent("back", back, mBoundaryType.Wall));
+            bcs.Add(new BoundaryComponent("side1", side1, mBoundaryType.Wall));
+            bcs.Add(new BoundaryComponent("side2", side2, mBoundaryType.Wall));
+            bcs.Add(new BoundaryComponent("srfbot", bot, mBoundaryType.Wall));//底面，水域。
             // The top is the only open face, with zero gauge pressure so the free surface can
             // vent; the other five faces stay walls.
-            BoundaryComponent sumbox_top = new BoundaryComponent("srftop", top, mBoundaryType.pressureout)
+            BoundaryComponent sumbox_top = new BoundaryComponent("srftop", top, mBoundaryType.PressureOutlet)
             {
                 PressureOutLet_GauPress = 0,
                 PressureOutLet_Intens = 5,

@@ -104,7 +104,7 @@ namespace GH_IxviRenCFD.Component
                 if (item != null)
                 {
                     // Numbering skips null items, so names stay consecutive.
-                    BoundaryComponent ss = new BoundaryComponent($"stru{count}", item, mBoundaryType.wall);
+                    BoundaryComponent ss = new BoundaryComponent($"stru{count}", item, mBoundaryType.Wall);
                     bcs.Add(ss);
                     count++;
 
@@ -162,16 +162,16 @@ namespace GH_IxviRenCFD.Component
             Rhino.Geometry.Surface top = srfs?.ToList()[5];
             // Both inlet variants are built but only one is added; the cast is only meaningful
             // when a roughness was supplied.
-            BoundaryComponent sumbox_inlet = new BoundaryComponent("inlet", inlet, mBoundaryType.velocityinlet, new Flu_VelocityProfile(v0, (mGroundCoarse)gourdrough));
-            BoundaryComponent sumbox_inlet_uniform = new BoundaryComponent("inlet", inlet, mBoundaryType.velocityinletuniform, v0, 5, 10);
+            BoundaryComponent sumbox_inlet = new BoundaryComponent("inlet", inlet, mBoundaryType.VelocityProfile, new Flu_VelocityProfile(v0, (mGroundCoarse)gourdrough));
+            BoundaryComponent sumbox_inlet_uniform = new BoundaryComponent("inlet", inlet, mBoundaryType.VelocityInlet, v0, 5, 10);
             // Exactly one inlet named inlet is added, either the roughness profile or the uniform
             // speed.
             bcs.Add(gh ? sumbox_inlet : sumbox_inlet_uniform);
-            bcs.Add(new BoundaryComponent("outlet", outlet, mBoundaryType.pressureoutlet));
-            bcs.Add(new BoundaryComponent("side1", side1, mBoundaryType.symmetry));
-            bcs.Add(new BoundaryComponent("side2", side2, mBoundaryType.symmetry));
-            bcs.Add(new BoundaryComponent("srfbot", bot, mBoundaryType.wall));
-            bcs.Add(new BoundaryComponent("srftop", top, mBoundaryType.symmetry));
+            bcs.Add(new BoundaryComponent("outlet", outlet, mBoundaryType.PressureOutlet));
+            bcs.Add(new BoundaryComponent("side1", side1, mBoundaryType.Symmetry));
+            bcs.Add(new BoundaryComponent("side2", side2, mBoundaryType.Symmetry));
+            bcs.Add(new BoundaryComponent("srfbot", bot, mBoundaryType.Wall));
+            bcs.Add(new BoundaryComponent("srftop", top, mBoundaryType.Symmetry));
 
             #endregion
             #endregion

@@ -113,7 +113,7 @@ namespace GH_IxviRenCFD.Component
                 FluentAssembly.CleanFile(assembly.PathData?.WorkDirectory);
                 // Only the first inlet is used for the velocity profile UDF; further inlets do not
                 // contribute a UDF file here.
-                var inIt = assembly.Comps.Where(x => x.BoundaryType == mBoundaryType.inlet).FirstOrDefault();
+                var inIt = assembly.Comps.Where(x => x.BoundaryType == mBoundaryType.VelocityProfile).FirstOrDefault();
                 if (inIt != null)
                 {
 
@@ -153,7 +153,7 @@ namespace GH_IxviRenCFD.Component
                 {
                     // This is reached only when Cp was requested, and Cp is normalised by the inlet
                     // reference velocity v0 with density 1.225; without an inlet it is refused.
-                    var ipt = assembly.Comps.FirstOrDefault(x => x.BoundaryType == mBoundaryType.inlet)?.Vel_Profile;
+                    var ipt = assembly.Comps.FirstOrDefault(x => x.BoundaryType == mBoundaryType.VelocityProfile)?.Vel_Profile;
                     if (ipt == null)
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Cp需要带风剖面的速度入口（inlet）边界！");

@@ -28,7 +28,7 @@ namespace GH_IxviRenCFD.Component
     {
         #region Globals
 
-        public mBoundaryType crtMode = mBoundaryType.wall;
+        public mBoundaryType crtMode = mBoundaryType.Wall;
         private List<System.Drawing.Color> drawcolors = new List<System.Drawing.Color>() { };
         private List<GeometryBase> drawbreps = new List<GeometryBase>() { };
         #endregion
@@ -79,12 +79,12 @@ namespace GH_IxviRenCFD.Component
 
             switch (crtMode)
             {
-                case mBoundaryType.outflow:
+                case mBoundaryType.Outflow:
                     var b_inflow = new BoundaryComponent(name, geo, crtMode);
                     DA.SetData(0, b_inflow);
                     drawcolors.Add(System.Drawing.Color.Aqua);
                     break;
-                case mBoundaryType.pressure:
+                case mBoundaryType.PressureOutlet:
                     // For pressure and velocity the inputs at 2, 3 and 4 are the numbers built by
                     // CL_1 (magnitude or gauge pressure, turbulent intensity, viscosity ratio); if
                     // an input is missing the value stays 0.0.
@@ -95,12 +95,12 @@ namespace GH_IxviRenCFD.Component
                     DA.SetData(0, b_pressure);
                     drawcolors.Add(System.Drawing.Color.DarkGreen);
                     break;
-                case mBoundaryType.symm:
+                case mBoundaryType.Symmetry:
                     var b_symm = new BoundaryComponent(name, geo, crtMode);
                     DA.SetData(0, b_symm);
                     drawcolors.Add(System.Drawing.Color.DarkMagenta);
                     break;
-                case mBoundaryType.velocity:
+                case mBoundaryType.VelocityInlet:
                     DA.GetData(2, ref gaugepressure);
                     DA.GetData(3, ref intensity);
                     DA.GetData(4, ref visc);
@@ -108,7 +108,7 @@ namespace GH_IxviRenCFD.Component
                     DA.SetData(0, b_velocity);
                     drawcolors.Add(System.Drawing.Color.DarkOrange);
                     break;
-                case mBoundaryType.velocityWithUDFProfile:
+                case mBoundaryType.VelocityProfile:
                     Flu_VelocityProfile flu_Velocity = new Flu_VelocityProfile();
                     // Input 2 holds the profile only after CL_1withUDF has rebuilt the inputs; if
                     // it is empty the freshly constructed profile is passed on.
@@ -117,7 +117,7 @@ namespace GH_IxviRenCFD.Component
                     DA.SetData(0, b_udfvelocity);
                     drawcolors.Add(System.Drawing.Color.DarkViolet);
                     break;
-                case mBoundaryType.wall:
+                case mBoundaryType.Wall:
                     var b_wall = new BoundaryComponent(name, geo, crtMode);
                     bool mGenPrism = false;
                     // Input 2 is the prism flag from CL_wall or the constructor; it stays false
@@ -177,29 +177,29 @@ namespace GH_IxviRenCFD.Component
             base.AppendAdditionalComponentMenuItems(menu);
             Menu_AppendItem(menu, "velocity inlet", (o, e) =>
             {
-                CL_1(o, e, mBoundaryType.velocity, "_magnitude_", 5, Telretix.GH.CFD.Resource.BC_Inlet);
+                CL_1(o, e, mBoundaryType.VelocityInlet, "_magnitude_", 5, Telretix.GH.CFD.Resource.BC_Inlet);
             }, Telretix.GH.CFD.Resource.BC_Inlet);
 
             Menu_AppendItem(menu, "velocity inlet With UDF", (o, e) =>
             {
-                CL_1withUDF(o, e, mBoundaryType.velocityWithUDFProfile, Telretix.GH.CFD.Resource.BC_Inlet);
+                CL_1withUDF(o, e, mBoundaryType.VelocityProfile, Telretix.GH.CFD.Resource.BC_Inlet);
             }, Telretix.GH.CFD.Resource.BC_Inlet);
 
             Menu_AppendItem(menu, "pressure outlet", (o, e) =>
             {
-                CL_1(o, e, mBoundaryType.pressure, "_gaugePressure_", 0, null);
+                CL_1(o, e, mBoundaryType.PressureOutlet, "_gaugePressure_", 0, null);
             }, Telretix.GH.CFD.Resource.bd_pout);
             Menu_AppendItem(menu, "wall", (o, e) =>
             {
-                CL_wall(o, e, mBoundaryType.wall);
+                CL_wall(o, e, mBoundaryType.Wall);
             }, Telretix.GH.CFD.Resource.bd_wall);
             Menu_AppendItem(menu, "symmetry", (o, e) =>
             {
-                CL_0(o, e, mBoundaryType.symm);
+                CL_0(o, e, mBoundaryType.Symmetry);
             }, Telretix.GH.CFD.Resource.bd_symm);
             Menu_AppendItem(menu, "outflow", (o, e) =>
             {
-                CL_0(o, e, mBoundaryType.outflow, Telretix.GH.CFD.Resource.BC_outflow);
+                CL_0(o, e, mBoundaryType.Outflow, Telretix.GH.CFD.Resource.BC_outflow);
             }, Telretix.GH.CFD.Resource.BC_outflow);
         }
         /// <summary>
@@ -226,7 +226,7 @@ namespace GH_IxviRenCFD.Component
         }
         /// <summary>
         /// Rebuilds the inputs as geometry, name and a generic velocity profile at index 2,
-        /// matching the read in the velocityWithUDFProfile case.
+        /// matching the read in the VelocityProfile case.
         /// </summary>
         public void CL_1withUDF(object obj, EventArgs eventArgs, mBoundaryType bc, System.Drawing.Bitmap icon = null)
         {

@@ -106,7 +106,7 @@ namespace GH_IxviRenCFD.Obsolete
             // Only the first velocity inlet receives the generated velocity-profile file; any
             // further inlets are ignored here.
             var forceBc =
-                ass.Comps.Where(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.velInlet)
+                ass.Comps.Where(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.VelocityProfile)
                      .FirstOrDefault();
             if (forceBc != null)
             {
@@ -161,9 +161,9 @@ namespace GH_IxviRenCFD.Obsolete
 
             if (hasCpField || zoneHasCpField)
             {
-                // Cp output requires at least one velInlet boundary with a profile; without one it
-                // is refused.
-                var v0 = ass.Comps.FirstOrDefault(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.velInlet)?.Vel_Profile;
+                // Cp output requires at least one VelocityProfile boundary; without one it is
+                // refused.
+                var v0 = ass.Comps.FirstOrDefault(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.VelocityProfile)?.Vel_Profile;
                 if (v0 == null)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Cp需要带风剖面的速度入口（inlet）边界！");

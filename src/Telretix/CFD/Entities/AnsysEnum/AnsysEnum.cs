@@ -13,7 +13,7 @@ namespace Telretix.CFD.Entities.AnsysEnum
     }
 
     /// <summary>
-    /// The six boundary types ToFluent knows; the lower-case names are aliases the components use.
+    /// The six boundary types ToFluent knows.
     /// </summary>
     public enum mBoundaryType
     {
@@ -23,19 +23,6 @@ namespace Telretix.CFD.Entities.AnsysEnum
         Symmetry,
         Wall,
         PressureOutlet,
-        velocity = VelocityInlet,
-        velocityinletuniform = VelocityInlet,
-        velocityWithUDFProfile = VelocityProfile,
-        velocityinlet = VelocityProfile,
-        inlet = VelocityProfile,
-        velInlet = VelocityProfile,
-        outflow = Outflow,
-        symmetry = Symmetry,
-        symm = Symmetry,
-        wall = Wall,
-        pressure = PressureOutlet,
-        pressureout = PressureOutlet,
-        pressureoutlet = PressureOutlet,
     }
 
     /// <summary>
