@@ -60,18 +60,18 @@ namespace GH_IxviRenCFD.Tests
         public void MeshSettings()
         {
             var global = new Comp_MeshGlobalSetting().Set(0, 4.0).Set(1, 1.0).Solve();
-            var g = (Mesing_GlobalSetting)global.Out(0);
+            var g = (Meshing_GlobalSetting)global.Out(0);
             Assert.Equal((4.0, 1.0), (g.MaxElement, g.MinSizeLimit));
             Assert.Equal(new Interval(-2, 2), ((Box)global.Out(1)).X);
             Assert.Equal(new Interval(-0.5, 0.5), ((Box)global.Out(2)).Z);
 
             var part = new BoundaryComponent("roof", null, mBoundaryType.Wall);
             var refine = new Comp_MeshRefine().Set(0, part).Set(1, 2.0).Solve();
-            Assert.Equal(("roof", 2.0), (((Mesing_Refine)refine.Out(0)).Name, ((Mesing_Refine)refine.Out(0)).MaxSize));
+            Assert.Equal(("roof", 2.0), (((Meshing_Refine)refine.Out(0)).Name, ((Meshing_Refine)refine.Out(0)).MaxSize));
             Assert.Equal(new Interval(-1, 1), ((Box)refine.Out(1)).Y);
 
             var box = new Box(Plane.WorldXY, new Interval(0, 1), new Interval(0, 2), new Interval(0, 3));
-            var d = (Mesing_Density)new Comp_MeshDensity().Set(0, box).Set(2, 0.5).Solve().Out(0);
+            var d = (Meshing_Density)new Comp_MeshDensity().Set(0, box).Set(2, 0.5).Solve().Out(0);
             Assert.Equal(("density1", 0.5, 0.0, 0.0), (d.Name, d.Size, d.Ratio, d.Width));
             Assert.Equal(box.BoundingBox.GetCorners().Select(p => (p.X, p.Y, p.Z)), d.Points.Select(p => (p.X, p.Y, p.Z)));
         }
@@ -91,7 +91,7 @@ namespace GH_IxviRenCFD.Tests
             var set = (Flu_Setting)new Comp_FluentSet().Set(0, (int)mFlowModels.unsteady).Set(1, (int)mViscous.laminar).Solve().Out(0);
 #pragma warning restore CS0612
             Assert.Equal((mFlowModels.unsteady, mViscous.laminar, 5.0, 200, 10, mPVCoupling.SIMPLE, Flu_Recipe_Base.mInitialMethod.Hybrid),
-                (set.SteayStatus, set.Viscous, set.TotalTime, set.IterNum, set.MaxIterNumPerStep, set.PVCoupling, set.InitialMethod));
+                (set.FlowModel, set.Viscous, set.TotalTime, set.IterNum, set.MaxIterNumPerStep, set.PVCoupling, set.InitialMethod));
         }
 
         [Fact]
@@ -99,10 +99,10 @@ namespace GH_IxviRenCFD.Tests
         {
             var point = (PointProbe)new Comp_PointProbe().Set(0, new Point3d(1, 2, 3)).Set(1, (int)mReportField.x_velocity).Set(2, (int)mReportType.surface_areaavg).Solve().Out(0);
             Assert.Equal((1.0, 2.0, 3.0), (point.Point.X, point.Point.Y, point.Point.Z));
-            Assert.Equal((mReportField.x_velocity, mReportType.surface_areaavg), (point.Fileds.Single(), point.ReportType));
+            Assert.Equal((mReportField.x_velocity, mReportType.surface_areaavg), (point.Fields.Single(), point.ReportType));
 
             var vof = (VOFProbe)new Comp_VOFProbe().Set(0, new Point3d(0, 0, 4)).Set(1, (int)mReportField_Vof.vof).Solve().Out(0);
-            Assert.Equal((4.0, mReportField_Vof.vof, mReportType.surface_vertexavg), (vof.Point.Z, vof.Filed, vof.ReportType));
+            Assert.Equal((4.0, mReportField_Vof.vof, mReportType.surface_vertexavg), (vof.Point.Z, vof.Field, vof.ReportType));
 
             var parts = new[] { new BoundaryComponent("roof", null, mBoundaryType.Wall), new BoundaryComponent("wall", null, mBoundaryType.Wall) };
             var force = (cfd_ForceReportDefine)new Comp_ForceProbe().Set(0, parts).Set(2, "drag").Solve().Out(0);
@@ -111,7 +111,7 @@ namespace GH_IxviRenCFD.Tests
             Assert.Equal((1.0, 0.0, 0.0), (force.Direction.X, force.Direction.Y, force.Direction.Z));
 
             var zone = new Comp_ZoneProbe().Set(0, (int)mReportField.pressure, (int)mReportField.density).Solve();
-            Assert.Equal(new List<mReportField> { mReportField.pressure, mReportField.density }, ((ZoneProbe)zone.Out(0)).Fileds);
+            Assert.Equal(new List<mReportField> { mReportField.pressure, mReportField.density }, ((ZoneProbe)zone.Out(0)).Fields);
             Assert.Equal((0.01, 2), (((ZoneProbe)zone.Out(0)).SaveFrequence, zone.Outs(1).Count));
             Assert.Empty(zone.Set(0).Solve().Outs(0));
         }

@@ -90,7 +90,7 @@ namespace GH_IxviRenCFD.Tests
             Assert.Contains("ic_geo_create_volume {65 5 30} {} FLUID\n", rpl);
             Assert.Contains("ic_run_tetra ", rpl);
             Assert.Contains($"ic_save_project_file {{{Path.Combine(dir, asm.PathData.ICEMprjFileName)}}}", rpl);
-            Assert.Contains($"ic_exec {{{asm.PathData._flunet6Exe}}} -dom ", rpl);
+            Assert.Contains($"ic_exec {{{asm.PathData._fluent6Exe}}} -dom ", rpl);
             Assert.EndsWith($" {{{asm.PathData.FluentMshFullPath}}}\nexit\n", rpl);
             var log = File.ReadAllText(Path.Combine(dir, "icemcfd.log"));
             Assert.StartsWith($"icemcfd.bat -batch -script {Path.Combine(dir, asm.PathData.ICEMScriptName)}\n", log);

@@ -115,7 +115,7 @@ namespace GH_IxviRenCFD.Component
                 {
                     // The value is averaged from up to numofK nearest samples. Per its input
                     // description, points farther than distancetole are ignored.
-                    var results = points.GetNearestPointsAverage2(values, numofK, distancetole, item);
+                    var results = points.GetNearestPointsAverage(values, numofK, distancetole, item);
                     // This maps the value to 0 to 1 within the input range. Example: a range of 10
                     // to 30 and a value of 15 gives 0.25.
                     double param = interval.NormalizedParameterAt(results.Item1);

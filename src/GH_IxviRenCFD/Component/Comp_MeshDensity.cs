@@ -65,7 +65,7 @@ namespace GH_IxviRenCFD.Component
 
             // The density keeps the name given here, which is passed to the mesher as its
             // density-box name.
-            Mesing_Density den = new Mesing_Density(mName, size, ratio, width, cornerPts);
+            Meshing_Density den = new Meshing_Density(mName, size, ratio, width, cornerPts);
             DA.SetData(0, den);
         }
     }

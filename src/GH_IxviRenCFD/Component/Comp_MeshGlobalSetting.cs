@@ -42,7 +42,7 @@ namespace GH_IxviRenCFD.Component
             double minele = 0;
             if (!DA.GetData(1, ref minele))
                 return;
-            DA.SetData(0, new Mesing_GlobalSetting(maxele, minele));
+            DA.SetData(0, new Meshing_GlobalSetting(maxele, minele));
             // The cube is centred on the origin with edge length equal to the size, so a max of
             // 2000 gives a box from -1000 to 1000 on each axis.
             DA.SetData(1, new Box(Plane.WorldXY, new Interval(-maxele / 2, maxele / 2), new Interval(-maxele / 2, maxele / 2), new Interval(-maxele / 2, maxele / 2)));

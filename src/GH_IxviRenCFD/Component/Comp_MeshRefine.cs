@@ -50,7 +50,7 @@ namespace GH_IxviRenCFD.Component
 
             // Only the component name is carried into the refine setting, so the geometry itself
             // does not travel with it.
-            Mesing_Refine rf = new Mesing_Refine(com.Name);
+            Meshing_Refine rf = new Meshing_Refine(com.Name);
             rf.MaxSize = msize;
             DA.SetData(0, rf);
             // The preview cube is centred on the world origin with edge length equal to the size,

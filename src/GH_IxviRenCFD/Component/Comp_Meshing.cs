@@ -95,11 +95,11 @@ namespace GH_IxviRenCFD.Component
             List<string> rlist = asm != null && asm.Comps != null ? asm.Comps.ToList().Where(x => x.mGenPrism).Select(x => x.Name).ToList() : new List<string>();
             // Density, refinement and global settings stay null or empty when not connected; they
             // are passed on to the mesher as they are.
-            Mesing_Density den = null;
+            Meshing_Density den = null;
             DA.GetData(3, ref den);
-            List<Mesing_Refine> rfs = new List<Mesing_Refine>();
+            List<Meshing_Refine> rfs = new List<Meshing_Refine>();
             DA.GetDataList(2, rfs);
-            Mesing_GlobalSetting gs = null;
+            Meshing_GlobalSetting gs = null;
             DA.GetData(1, ref gs);//从组件中获取全局网格加密设置
 
 
@@ -139,7 +139,7 @@ namespace GH_IxviRenCFD.Component
             success = MC.InitialComponent(runmode, pathControler.WorkDirectory,
                 pathControler.RhinoFileFullPath, asm.Point,
                 rfs, gs, glist, den, rlist, pathControler.ICEMScriptName,
-                pathControler._3dm2tinPath, pathControler.ICEMprjFileName,pathControler._flunet6Exe);
+                pathControler._3dm2tinPath, pathControler.ICEMprjFileName,pathControler._fluent6Exe);
             DA.SetData(0, asm);
             DA.SetData(1, success);
             DA.SetData(2, pathControler.FluentMshFullPath);

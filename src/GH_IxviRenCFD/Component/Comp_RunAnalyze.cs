@@ -65,7 +65,7 @@ namespace GH_IxviRenCFD.Component
         private string usermesh = string.Empty;
 
         [telretixParam2(eIOType.Input, 11, "reportFiles", "创建报告", Optional = true)]
-        private List<cfd_ReportFile> refportFiles;
+        private List<cfd_ReportFile> reportFiles;
 
         [telretixParam2(eIOType.Output, 1, "assembly", "流域组装")] private CFDModelAssembly oassembly;
 
@@ -137,7 +137,7 @@ namespace GH_IxviRenCFD.Component
                 {
                     foreach (var pt in ptprobes)
                     {
-                        if (pt is PointProbe pr_ && pr_.Fileds.Any(x => x == mReportField.Cp))
+                        if (pt is PointProbe pr_ && pr_.Fields.Any(x => x == mReportField.Cp))
                         {
                             flag = true;
                             break;
@@ -148,7 +148,7 @@ namespace GH_IxviRenCFD.Component
                 Telretix.CFD.Entities.Output.ZoneProbe zoneressstuff = zoneprob;
                 // A missing zone probe or a missing field list counts as no Cp request, since a
                 // null result compares unequal to true.
-                bool flag2 = zoneressstuff?.Fileds?.Any(y => y == mReportField.Cp) == true;
+                bool flag2 = zoneressstuff?.Fields?.Any(y => y == mReportField.Cp) == true;
                 if (flag || flag2)
                 {
                     // This is reached only when Cp was requested, and Cp is normalised by the inlet
@@ -212,7 +212,7 @@ namespace GH_IxviRenCFD.Component
                             bcs,
                             HasGot("ptprobes") ? ptprobes : null,
                             reportFile,
-                            HasGot("zoneprob") ? zoneprob : null, recipe, HasGot("vofcontroler") ? vofcontroler : null,HasGot("refportFiles")?refportFiles:null)
+                            HasGot("zoneprob") ? zoneprob : null, recipe, HasGot("vofcontroler") ? vofcontroler : null,HasGot("reportFiles")?reportFiles:null)
                         {
                             UnitSystem = (FluentAssembly.cfdUnit)u1
                         };
@@ -269,7 +269,7 @@ namespace GH_IxviRenCFD.Component
                         optprobes = ptprobes;
                         // Report paths are resolved against the work directory; each entry's save
                         // path is treated as relative to it.
-                        reportFilePaths = refportFiles.Select(x =>
+                        reportFilePaths = reportFiles.Select(x =>
 
                         {
                             var s = x._savefilepath;

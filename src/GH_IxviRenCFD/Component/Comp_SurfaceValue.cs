@@ -121,7 +121,7 @@ namespace GH_IxviRenCFD.Component
                         // The value is averaged from up to numofK nearest samples within
                         // distancetole. Vertices are processed in order, so colors match the
                         // vertex indices.
-                        var results = points.GetNearestPointsAverage2(values, numofK, distancetole, mpoint);
+                        var results = points.GetNearestPointsAverage(values, numofK, distancetole, mpoint);
                         var meshColor = myGH_Gradient.GetColorFromDomin(interval, results.Item1);
                         item.VertexColors.Add(meshColor);
                         legendColor.Append(new GH_Colour(meshColor), gH_Path);

@@ -147,7 +147,7 @@ namespace GH_IxviRenCFD.Obsolete
                     var x = i as Telretix.CFD.Entities.Output.PointProbe;
                     if (x != null)
                     {
-                        if (x.Fileds.Any(f => f == Telretix.CFD.Entities.AnsysEnum.mReportField.Cp))
+                        if (x.Fields.Any(f => f == Telretix.CFD.Entities.AnsysEnum.mReportField.Cp))
                         {
                             hasCpField = true;
                             break;
@@ -155,9 +155,9 @@ namespace GH_IxviRenCFD.Obsolete
                     }
                 }
             }
-            // Fileds may be null on the zone probe; the null-conditional treats that as no Cp
+            // Fields may be null on the zone probe; the null-conditional treats that as no Cp
             // requested.
-            var zoneHasCpField = zoneProbes.Fileds?.Any(y => y == Telretix.CFD.Entities.AnsysEnum.mReportField.Cp) ?? false;
+            var zoneHasCpField = zoneProbes.Fields?.Any(y => y == Telretix.CFD.Entities.AnsysEnum.mReportField.Cp) ?? false;
 
             if (hasCpField || zoneHasCpField)
             {
@@ -186,15 +186,15 @@ namespace GH_IxviRenCFD.Obsolete
             }
             var names = probes.Select(x => x.ReportDefineName).ToList();
 
-            var reportFile = new Telretix.CFD.Entities.Output.Flu_ReportFile("ixviren", ass.PathData.fluentReportName, names, set.SteayStatus);
+            var reportFile = new Telretix.CFD.Entities.Output.Flu_ReportFile("ixviren", ass.PathData.fluentReportName, names, set.FlowModel);
 
             FluentHelper frr = new FluentHelper(ass.PathData.FluentPath,
                 bounds,
                 new Telretix.CFD.Entities.Set.Flu_Model_Viscous(set.Viscous),
-               new Telretix.CFD.Entities.Set.Flu_Define_SteadyStatus(set.SteayStatus),
+               new Telretix.CFD.Entities.Set.Flu_Define_SteadyStatus(set.FlowModel),
                probesGen,
                reportFile,
-               zoneProbes.Fileds?.Select(x=>(int)x).ToList(),
+               zoneProbes.Fields?.Select(x=>(int)x).ToList(),
                set,
                transSetter)
             {

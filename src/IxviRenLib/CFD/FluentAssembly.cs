@@ -147,8 +147,8 @@ namespace IxviRenLib.CFD
             var reports = (ReportFiles ?? new List<cfd_ReportFile>()).SelectMany(x => x._reports ?? new List<cfd_ReportBase>());
             var probes = (Probes ?? new List<Flu_Def_ProbeBase>()).Concat(reports.OfType<Flu_Def_ProbeBase>()).Where(x => x != null).Distinct().ToList();
             foreach (var pr in probes.Where(x => x.PointTag <= 0)) pr.PointTag = probes.Max(x => x.PointTag) + 1;
-            var cpAsked = probes.OfType<PointProbe>().Any(x => x.Fileds?.Contains(mReportField.Cp) == true)
-                || ZoneProbe?.Fileds?.Contains(mReportField.Cp) == true;
+            var cpAsked = probes.OfType<PointProbe>().Any(x => x.Fields?.Contains(mReportField.Cp) == true)
+                || ZoneProbe?.Fields?.Contains(mReportField.Cp) == true;
             var cpPath = Path.Combine(dir, Names.CpFieldFileName);
             if (cpAsked)
             {
@@ -159,8 +159,8 @@ namespace IxviRenLib.CFD
             {
                 L($"/surface/point-surface {pr.PointName} {P(pr.Point)}");
                 var field = pr is VOFProbe vp
-                    ? (phase2 != null ? $"phase {phase2} " : "") + $"field {vp.Filed}"
-                    : $"field {FieldName(((PointProbe)pr).Fileds.First())}";
+                    ? (phase2 != null ? $"phase {phase2} " : "") + $"field {vp.Field}"
+                    : $"field {FieldName(((PointProbe)pr).Fields.First())}";
                 L($"/solve/report-definitions/add {pr.ReportDefineName} {pr.ReportType.ToString().Replace("_", "-")} surface-names {pr.PointName} () {field} q");
             }
             foreach (var force in reports.OfType<cfd_ForceReportDefine>().Distinct())
@@ -172,7 +172,7 @@ namespace IxviRenLib.CFD
             foreach (var rf in ReportFiles ?? new List<cfd_ReportFile>())
                 L($"/solve/report-files/add {rf._name} report-defs {string.Join(" ", rf._reports.Select(x => x.ReportDefineName))} () file-name \"{rf._savefilepath}\" frequency-of {Every(rf._frequencyof == mFrequeceOF.Time_Step)} frequency {Math.Max(1, (int)Math.Round(rf._frequency))} q");
 
-            var zoneFields = string.Join(" ", ZoneProbe?.Fileds?.Select(FieldName) ?? new string[0]);
+            var zoneFields = string.Join(" ", ZoneProbe?.Fields?.Select(FieldName) ?? new string[0]);
             if (!IsSteady && zoneFields != "")
             {
                 Directory.CreateDirectory(transientExportDir);

@@ -39,8 +39,8 @@ namespace Telretix.CFD
         /// Writes the replay script into workDir and runs ICEM CFD with it. Batch waits for the end and
         /// answers whether the Fluent mesh was written; gui answers whether ICEM CFD was started.
         /// </summary>
-        public bool InitialComponent(mWorkMode workMode, string workDir, string rhinoFile, TPoint3d innerPoint, List<Mesing_Refine> refines,
-            Mesing_GlobalSetting globalSetting, List<string> parts, Mesing_Density density, List<string> prismParts, string scriptName,
+        public bool InitialComponent(mWorkMode workMode, string workDir, string rhinoFile, TPoint3d innerPoint, List<Meshing_Refine> refines,
+            Meshing_GlobalSetting globalSetting, List<string> parts, Meshing_Density density, List<string> prismParts, string scriptName,
             string _3dm2tinPath, string prjFileName, string fluent6Exe)
         {
             var pc = new telretixCFDPathControler(workDir, ICEMPath, null);
@@ -50,7 +50,7 @@ namespace Telretix.CFD
             string name = Path.GetFileNameWithoutExtension(prjFileName);
             string tin = Q(name + ".tin"), uns = Q(name + ".uns"), fbc = Q(name + ".fbc");
             parts = parts ?? new List<string>();
-            refines = refines ?? new List<Mesing_Refine>();
+            refines = refines ?? new List<Meshing_Refine>();
             prismParts = prismParts ?? new List<string>();
 
             var sb = new StringBuilder();

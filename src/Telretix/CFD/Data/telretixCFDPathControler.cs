@@ -47,7 +47,7 @@ namespace Telretix.CFD.Data
         /// </summary>
         public string ICEMRoot => Path.GetDirectoryName(Path.GetDirectoryName(ICEMPath));
         public string _3dm2tinPath => Path.Combine(ICEMRoot, "bin", "rhino2tetin");
-        public string _flunet6Exe => Path.Combine(ICEMRoot, "icemcfd", "output-interfaces", "fluent6");
+        public string _fluent6Exe => Path.Combine(ICEMRoot, "icemcfd", "output-interfaces", "fluent6");
 
         public telretixCFDPathControler() { }
 

@@ -25,23 +25,23 @@ namespace Telretix.CFD.Entities.Output
 
     public class PointProbe : Flu_Def_ProbeBase
     {
-        public List<mReportField> Fileds { get; set; }
-        protected override string FieldName => string.Join("-", Fileds);
+        public List<mReportField> Fields { get; set; }
+        protected override string FieldName => string.Join("-", Fields);
 
         public PointProbe(TPoint3d point, mReportField field, mReportType reportType) : base(point, reportType)
         {
-            Fileds = new List<mReportField> { field };
+            Fields = new List<mReportField> { field };
         }
     }
 
     public class VOFProbe : Flu_Def_ProbeBase
     {
-        public mReportField_Vof Filed { get; set; }
-        protected override string FieldName => Filed.ToString();
+        public mReportField_Vof Field { get; set; }
+        protected override string FieldName => Field.ToString();
 
         public VOFProbe(TPoint3d point, mReportField_Vof field, mReportType reportType) : base(point, reportType)
         {
-            Filed = field;
+            Field = field;
         }
     }
 
@@ -50,13 +50,13 @@ namespace Telretix.CFD.Entities.Output
     /// </summary>
     public class ZoneProbe
     {
-        public List<mReportField> Fileds { get; set; }
+        public List<mReportField> Fields { get; set; }
         public double SaveFrequence { get; set; }
 
         public ZoneProbe() { }
         public ZoneProbe(List<mReportField> fields, double saveFrequence)
         {
-            Fileds = fields;
+            Fields = fields;
             SaveFrequence = saveFrequence;
         }
     }

@@ -30,7 +30,7 @@ namespace Telretix.GH.CFD.Extensions
         /// This returns the mean value of the numofK nearest points, or just the nearest point's
         /// value when even that one lies beyond distancetolerance.
         /// </summary>
-        public static (double, List<int>) GetNearestPointsAverage2(this List<Point3d> sourcePoints, List<double> sourceValues, int numofK, double distancetolerance, Point3d target)
+        public static (double, List<int>) GetNearestPointsAverage(this List<Point3d> sourcePoints, List<double> sourceValues, int numofK, double distancetolerance, Point3d target)
         {
             if (sourcePoints.Count != sourceValues.Count)
             {

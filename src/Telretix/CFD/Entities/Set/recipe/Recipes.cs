@@ -55,12 +55,11 @@ namespace Telretix.CFD.Entities.Set.recipe
     }
 
     /// <summary>
-    /// The old General Setting's recipe; SteayStatus is its flow model.
+    /// The old General Setting's recipe.
     /// </summary>
     public class Flu_Setting : Flu_Recipe_Base
     {
         public double TotalTime { get; set; }
-        public mFlowModels SteayStatus => FlowModel;
 
         public Flu_Setting() : this(mFlowModels.steady, 500, 10, 5) { }
 

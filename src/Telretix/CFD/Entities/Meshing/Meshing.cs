@@ -3,12 +3,12 @@ using Telretix.Geometry;
 
 namespace Telretix.CFD.Entities.Meshing
 {
-    public class Mesing_GlobalSetting
+    public class Meshing_GlobalSetting
     {
         public double MaxElement { get; set; }
         public double MinSizeLimit { get; set; }
 
-        public Mesing_GlobalSetting(double maxElement, double minSizeLimit)
+        public Meshing_GlobalSetting(double maxElement, double minSizeLimit)
         {
             MaxElement = maxElement;
             MinSizeLimit = minSizeLimit;
@@ -18,12 +18,12 @@ namespace Telretix.CFD.Entities.Meshing
     /// <summary>
     /// A maximum mesh size on the part named Name.
     /// </summary>
-    public class Mesing_Refine
+    public class Meshing_Refine
     {
         public string Name { get; set; }
         public double MaxSize { get; set; }
 
-        public Mesing_Refine(string name)
+        public Meshing_Refine(string name)
         {
             Name = name;
         }
@@ -32,7 +32,7 @@ namespace Telretix.CFD.Entities.Meshing
     /// <summary>
     /// A density box given by its corner points.
     /// </summary>
-    public class Mesing_Density
+    public class Meshing_Density
     {
         public string Name { get; set; }
         public double Size { get; set; }
@@ -40,7 +40,7 @@ namespace Telretix.CFD.Entities.Meshing
         public double Width { get; set; }
         public List<TPoint3d> Points { get; set; }
 
-        public Mesing_Density(string name, double size, double ratio, double width, List<TPoint3d> points)
+        public Meshing_Density(string name, double size, double ratio, double width, List<TPoint3d> points)
         {
             Name = name;
             Size = size;
