@@ -248,7 +248,7 @@ namespace GH_IxviRenCFD.Tests
         {
             var vof = Reopen(new Comp_Fluent_Vof { CourantNum = 3, initialTimeStepSize = 0.1, NumOfFixedTimeStep = 4, minTimeStepSize = 0.01, maxTimeStepSize = 5, minStepChangeFactor = 0.5, maxStepChangeFactor = 1.5, TimeStepSizeUpdateInterval = 2 });
             Assert.Equal((3.0, 0.1, 4, 0.01, 5.0, 0.5, 1.5, 2), (vof.CourantNum, vof.initialTimeStepSize, vof.NumOfFixedTimeStep, vof.minTimeStepSize, vof.maxTimeStepSize, vof.minStepChangeFactor, vof.maxStepChangeFactor, vof.TimeStepSizeUpdateInterval));
-            Assert.Equal(Comp_QueryFile.MyEnum.postfix, Reopen(new Comp_QueryFile { mType = Comp_QueryFile.MyEnum.postfix }).mType);
+            Assert.Equal(Comp_QueryFile.mQueryType.postfix, Reopen(new Comp_QueryFile { mType = Comp_QueryFile.mQueryType.postfix }).mType);
 
             var saved = new GH_Chunk();
             saved.SetString("mdirectory", "/data/ansys");

@@ -33,7 +33,7 @@ namespace GH_IxviRenCFD.Tests
         {
             System.Collections.Generic.List<IGH_Param> i, o;
             public override void ExpireSolution(bool r) { (i, o) = (Params.Input.ToList(), Params.Output.ToList()); base.ExpireSolution(r); }
-            public ZoneProbe ByFile() { Click2(null, null); Params.Clear(); Params.Input.AddRange(i); Params.Output.AddRange(o); return this; }
+            public ZoneProbe ByFile() { SetByFileMode(null, null); Params.Clear(); Params.Input.AddRange(i); Params.Output.AddRange(o); return this; }
         }
 
         static string Error(GH_Component c) => c.RuntimeMessages(GH_RuntimeMessageLevel.Error).Single();

@@ -198,10 +198,10 @@ namespace GH_IxviRenCFD.Component
         protected override void AppendAdditionalComponentMenuItems(System.Windows.Forms.ToolStripDropDown menu)
         {
             base.AppendAdditionalComponentMenuItems(menu);
-            Grasshopper.Kernel.GH_DocumentObject.Menu_AppendItem(menu, "General", (x, y) => { Click1(x, y); });
-            Grasshopper.Kernel.GH_DocumentObject.Menu_AppendItem(menu, "ByFile", (x, y) => { Click2(x, y); });
+            Grasshopper.Kernel.GH_DocumentObject.Menu_AppendItem(menu, "General", (x, y) => { SetGeneralMode(x, y); });
+            Grasshopper.Kernel.GH_DocumentObject.Menu_AppendItem(menu, "ByFile", (x, y) => { SetByFileMode(x, y); });
         }
-        public void Click1(object o, EventArgs e)
+        public void SetGeneralMode(object o, EventArgs e)
         {
             var stra = new Grasshopper.Kernel.Parameters.Param_GenericObject
             {
@@ -280,7 +280,7 @@ namespace GH_IxviRenCFD.Component
             Message = DisplayName;
             RegistParam(iPara, null, oPara);
         }
-        public void Click2(object o, EventArgs e)
+        public void SetByFileMode(object o, EventArgs e)
         {
             var filePath = new Grasshopper.Kernel.Parameters.Param_String
             {

@@ -190,7 +190,7 @@ namespace GH_IxviRenCFD.Component
         /// Opens the settings dialog with the current values, then reads every field back after it
         /// closes, whatever result it returns; a field that is not a number keeps its value.
         /// </summary>
-        public void ClickACtion2()
+        public void OpenSettings()
         {
 
             using Form_vofSetting form_VofSetting = new Form_vofSetting();
@@ -232,7 +232,7 @@ namespace GH_IxviRenCFD.Component
             var v = (Comp_Fluent_Vof)Owner;
             ButtonName= new List<string>() {"Settings" };
             ButtonClickHandler = new List<Action>() {
-                v.ClickACtion2
+                v.OpenSettings
             };
         }
 

@@ -155,13 +155,13 @@ namespace GH_IxviRenCFD.Component
             base.AppendAdditionalComponentMenuItems(menu);
             Menu_AppendItem(menu, "GUI", (o, e) =>
             {
-                func1(o, e, mWorkMode.gui);
+                SetRunMode(o, e, mWorkMode.gui);
             });
 
 
             Menu_AppendItem(menu, "Batch", (o, e) =>
             {
-                func1(o, e, mWorkMode.batch);
+                SetRunMode(o, e, mWorkMode.batch);
             });
 
 
@@ -172,7 +172,7 @@ namespace GH_IxviRenCFD.Component
         /// Called by both menu items to store the mode, show it as the component message and
         /// recompute with it.
         /// </summary>
-        public void func1(object o, EventArgs e, mWorkMode mRunMode)
+        public void SetRunMode(object o, EventArgs e, mWorkMode mRunMode)
         {
             this.runmode = mRunMode;
             DisplayName = runmode.ToString();

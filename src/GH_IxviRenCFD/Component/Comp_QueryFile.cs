@@ -16,7 +16,7 @@ namespace GH_IxviRenCFD.Component
     {
 
         #region 枚举
-        public enum MyEnum
+        public enum mQueryType
         {
             Name, postfix
         }
@@ -28,7 +28,7 @@ namespace GH_IxviRenCFD.Component
         /// Chosen from the right-click menu and saved with the document through Read and Write; its
         /// default is Name.
         /// </summary>
-        public MyEnum mType { get; set; }
+        public mQueryType mType { get; set; }
 
         #endregion
 
@@ -65,7 +65,7 @@ namespace GH_IxviRenCFD.Component
             switch (mType)
             {
 
-                case MyEnum.Name:
+                case mQueryType.Name:
                     {
                         // Name mode gives back a single path, wrapped in a list so both modes
                         // share one list output.
@@ -73,7 +73,7 @@ namespace GH_IxviRenCFD.Component
                         DA.SetDataList(0, new List<string>() { fullpath });
                         break;
                     }
-                case MyEnum.postfix:
+                case mQueryType.postfix:
                     {
                         // Pattern mode is passed to Directory.GetFiles as a search pattern such as
                         // *.exe, and only the top folder is searched, not subfolders.
@@ -97,7 +97,7 @@ namespace GH_IxviRenCFD.Component
             {
 
                 // Files without the key keep the current mode.
-                this.mType = (MyEnum)reader.GetInt32("myenumType1");
+                this.mType = (mQueryType)reader.GetInt32("myenumType1");
             }
             return base.Read(reader);
         }
@@ -125,7 +125,7 @@ namespace GH_IxviRenCFD.Component
         protected override void AppendAdditionalComponentMenuItems(System.Windows.Forms.ToolStripDropDown menu)
         {
             //获取枚举类型
-            string[] typeNames = Enum.GetNames(typeof(MyEnum));
+            string[] typeNames = Enum.GetNames(typeof(mQueryType));
 
             for (int i = 0; i < typeNames.Length; i++)
             {
@@ -133,17 +133,17 @@ namespace GH_IxviRenCFD.Component
                 GH_DocumentObject.Menu_AppendItem(menu, name, delegate (Object o, EventArgs e)
                 {
                     //当右键单击枚举类型，则设置选中的枚举类型
-                    this.mType = (MyEnum)(Enum.Parse(typeof(MyEnum), name));
+                    this.mType = (mQueryType)(Enum.Parse(typeof(mQueryType), name));
                     //根据枚举类型设置组件反应
                     switch (mType)
                     {
-                        case MyEnum.Name:
+                        case mQueryType.Name:
                             // Only the input label changes with the mode; the index stays 1, so
                             // SolveInstance reads the same input either way.
                             this.Params.Input[1].Name = "_file_name";
                             this.Params.Input[1].NickName = "_file_name";
                             break;                      
-                        case MyEnum.postfix:
+                        case mQueryType.postfix:
                             this.Params.Input[1].Name = "_pattern";
                             this.Params.Input[1].NickName = "_pattern";
                             break;

@@ -298,19 +298,19 @@ namespace GH_IxviRenCFD.Component
                 new EventHandler(
                     (o, e) =>
                     {
-                        func1(o, e, FluentAssembly.mRunMode.GUI);
+                        SetRunMode(o, e, FluentAssembly.mRunMode.GUI);
                     }));
             Menu_AppendItem(menu, "Batch",
                 new EventHandler(
                     (o, e) =>
                     {
-                        func1(o, e, FluentAssembly.mRunMode.batch);
+                        SetRunMode(o, e, FluentAssembly.mRunMode.batch);
                     }));
             Menu_AppendItem(menu, "Hidden",
                 new EventHandler(
                     (o, e) =>
                     {
-                        func1(o, e, FluentAssembly.mRunMode.solver);
+                        SetRunMode(o, e, FluentAssembly.mRunMode.solver);
                     }));
         }
 
@@ -318,7 +318,7 @@ namespace GH_IxviRenCFD.Component
         /// Stores the chosen mode, shows it on the component, and re-solves so the new mode applies
         /// right away.
         /// </summary>
-        public void func1(object o, EventArgs e, FluentAssembly.mRunMode mRunMode)
+        public void SetRunMode(object o, EventArgs e, FluentAssembly.mRunMode mRunMode)
         {
             runMode = mRunMode;
             DisplayName = runMode.ToString();

@@ -86,8 +86,8 @@ namespace GH_IxviRenCFD.Component
                     break;
                 case mBoundaryType.PressureOutlet:
                     // For pressure and velocity the inputs at 2, 3 and 4 are the numbers built by
-                    // CL_1 (magnitude or gauge pressure, turbulent intensity, viscosity ratio); if
-                    // an input is missing the value stays 0.0.
+                    // SetModeWithValues (magnitude or gauge pressure, turbulent intensity, viscosity
+                    // ratio); if an input is missing the value stays 0.0.
                     DA.GetData(2, ref gaugepressure);
                     DA.GetData(3, ref intensity);
                     DA.GetData(4, ref visc);
@@ -110,8 +110,8 @@ namespace GH_IxviRenCFD.Component
                     break;
                 case mBoundaryType.VelocityProfile:
                     Flu_VelocityProfile flu_Velocity = new Flu_VelocityProfile();
-                    // Input 2 holds the profile only after CL_1withUDF has rebuilt the inputs; if
-                    // it is empty the freshly constructed profile is passed on.
+                    // Input 2 holds the profile only after SetModeWithProfile has rebuilt the
+                    // inputs; if it is empty the freshly constructed profile is passed on.
                     DA.GetData(2, ref flu_Velocity);
                     var b_udfvelocity = new BoundaryComponent(name, geo, crtMode, flu_Velocity);
                     DA.SetData(0, b_udfvelocity);
@@ -120,7 +120,7 @@ namespace GH_IxviRenCFD.Component
                 case mBoundaryType.Wall:
                     var b_wall = new BoundaryComponent(name, geo, crtMode);
                     bool mGenPrism = false;
-                    // Input 2 is the prism flag from CL_wall or the constructor; it stays false
+                    // Input 2 is the prism flag from SetWallMode or the constructor; it stays false
                     // when unset.
                     DA.GetData(2, ref mGenPrism);
                     b_wall.mGenPrism = mGenPrism;
@@ -177,29 +177,29 @@ namespace GH_IxviRenCFD.Component
             base.AppendAdditionalComponentMenuItems(menu);
             Menu_AppendItem(menu, "velocity inlet", (o, e) =>
             {
-                CL_1(o, e, mBoundaryType.VelocityInlet, "_magnitude_", 5, Telretix.GH.CFD.Resource.BC_Inlet);
+                SetModeWithValues(o, e, mBoundaryType.VelocityInlet, "_magnitude_", 5, Telretix.GH.CFD.Resource.BC_Inlet);
             }, Telretix.GH.CFD.Resource.BC_Inlet);
 
             Menu_AppendItem(menu, "velocity inlet With UDF", (o, e) =>
             {
-                CL_1withUDF(o, e, mBoundaryType.VelocityProfile, Telretix.GH.CFD.Resource.BC_Inlet);
+                SetModeWithProfile(o, e, mBoundaryType.VelocityProfile, Telretix.GH.CFD.Resource.BC_Inlet);
             }, Telretix.GH.CFD.Resource.BC_Inlet);
 
             Menu_AppendItem(menu, "pressure outlet", (o, e) =>
             {
-                CL_1(o, e, mBoundaryType.PressureOutlet, "_gaugePressure_", 0, null);
+                SetModeWithValues(o, e, mBoundaryType.PressureOutlet, "_gaugePressure_", 0, null);
             }, Telretix.GH.CFD.Resource.bd_pout);
             Menu_AppendItem(menu, "wall", (o, e) =>
             {
-                CL_wall(o, e, mBoundaryType.Wall);
+                SetWallMode(o, e, mBoundaryType.Wall);
             }, Telretix.GH.CFD.Resource.bd_wall);
             Menu_AppendItem(menu, "symmetry", (o, e) =>
             {
-                CL_0(o, e, mBoundaryType.Symmetry);
+                SetModeWithoutValues(o, e, mBoundaryType.Symmetry);
             }, Telretix.GH.CFD.Resource.bd_symm);
             Menu_AppendItem(menu, "outflow", (o, e) =>
             {
-                CL_0(o, e, mBoundaryType.Outflow, Telretix.GH.CFD.Resource.BC_outflow);
+                SetModeWithoutValues(o, e, mBoundaryType.Outflow, Telretix.GH.CFD.Resource.BC_outflow);
             }, Telretix.GH.CFD.Resource.BC_outflow);
         }
         /// <summary>
@@ -208,7 +208,7 @@ namespace GH_IxviRenCFD.Component
         /// SolveInstance reads the numbers at indices 2, 3 and 4. The mode is set before
         /// RegistParam because RegistParam expires the solution and the new solve reads crtMode.
         /// </summary>
-        public void CL_1(object obj, EventArgs eventArgs, mBoundaryType bc, string name = "_magnitude", double vals = 5, System.Drawing.Bitmap icon = null)
+        public void SetModeWithValues(object obj, EventArgs eventArgs, mBoundaryType bc, string name = "_magnitude", double vals = 5, System.Drawing.Bitmap icon = null)
         {
             var nParam = new Param_Geometry() { Name = "_geometry", NickName = "_geo", Description = "", Access = GH_ParamAccess.item };
             var param2 = new Param_String() { Name = "_name", NickName = "_name", Description = "", Access = GH_ParamAccess.item };
@@ -228,7 +228,7 @@ namespace GH_IxviRenCFD.Component
         /// Rebuilds the inputs as geometry, name and a generic velocity profile at index 2,
         /// matching the read in the VelocityProfile case.
         /// </summary>
-        public void CL_1withUDF(object obj, EventArgs eventArgs, mBoundaryType bc, System.Drawing.Bitmap icon = null)
+        public void SetModeWithProfile(object obj, EventArgs eventArgs, mBoundaryType bc, System.Drawing.Bitmap icon = null)
         {
             var nParam = new Param_Geometry() { Name = "_geometry", NickName = "_geo", Description = "", Access = GH_ParamAccess.item };
             var nParam2 = new Param_String() { Name = "_name", NickName = "_name", Description = "", Access = GH_ParamAccess.item };
@@ -248,7 +248,7 @@ namespace GH_IxviRenCFD.Component
         /// <summary>
         /// Keeps only the geometry and name inputs, used by modes that read nothing beyond index 1.
         /// </summary>
-        public void CL_0(object obj, EventArgs eventArgs, mBoundaryType bt, System.Drawing.Bitmap icon = null)
+        public void SetModeWithoutValues(object obj, EventArgs eventArgs, mBoundaryType bt, System.Drawing.Bitmap icon = null)
         {
             var nParam = new Param_Geometry() { Name = "_geometry", NickName = "_geo", Description = "", Access = GH_ParamAccess.item };
             var param2 = new Param_String() { Name = "_name", NickName = "_name", Description = "", Access = GH_ParamAccess.item };
@@ -261,7 +261,7 @@ namespace GH_IxviRenCFD.Component
         /// <summary>
         /// Wall mode: the boolean at index 2 defaults to false and is read as the prism flag.
         /// </summary>
-        public void CL_wall(object obj, EventArgs eventArgs, mBoundaryType bt)
+        public void SetWallMode(object obj, EventArgs eventArgs, mBoundaryType bt)
         {
             var nParam = new Param_Geometry() { Name = "_geometry", NickName = "_geo", Description = "", Access = GH_ParamAccess.item };
             var param2 = new Param_String() { Name = "_name", NickName = "_name", Description = "", Access = GH_ParamAccess.item };

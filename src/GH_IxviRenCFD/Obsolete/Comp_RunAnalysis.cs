@@ -226,13 +226,13 @@ namespace GH_IxviRenCFD.Obsolete
         protected override void AppendAdditionalComponentMenuItems(ToolStripDropDown menu)
         {
             base.AppendAdditionalComponentMenuItems(menu);
-            Menu_AppendItem(menu, "GUI", (o, e) => func1(o, e, mRunMode.GUI));
-            Menu_AppendItem(menu, "Batch", (o, e) => func1(o, e, mRunMode.Batch));
-            Menu_AppendItem(menu, "Hidden", (o, e) => func1(o, e, mRunMode.Hidden));
+            Menu_AppendItem(menu, "GUI", (o, e) => SetRunMode(o, e, mRunMode.GUI));
+            Menu_AppendItem(menu, "Batch", (o, e) => SetRunMode(o, e, mRunMode.Batch));
+            Menu_AppendItem(menu, "Hidden", (o, e) => SetRunMode(o, e, mRunMode.Hidden));
 
 
         }
-        public void func1(Object o, EventArgs e, mRunMode mRunMode)
+        public void SetRunMode(Object o, EventArgs e, mRunMode mRunMode)
         {
             runMode = mRunMode;
             DisplayName = runMode.ToString();
