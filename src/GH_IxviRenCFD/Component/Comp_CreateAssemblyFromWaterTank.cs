@@ -101,11 +101,11 @@ namespace GH_IxviRenCFD.Component
 
             // Offsets are multiples of the geometry size, not absolute lengths; a missing input
             // leaves its offset at 0, giving no margin on that side.
-            int offset_x = 0, offset_z_top = 0, offset_sides = 0, offset_z_flow = 0;
-            DA.GetData(1, ref offset_x);
+            int offset_windward = 0, offset_z_top = 0, offset_sides = 0, offset_leeward = 0;
+            DA.GetData(1, ref offset_windward);
             DA.GetData(2, ref offset_z_top);
             DA.GetData(3, ref offset_sides);
-            DA.GetData(4, ref offset_z_flow);
+            DA.GetData(4, ref offset_leeward);
             #region 设置风洞边界
             Rhino.Geometry.Point3d boxCenter = VesselBox.Center;//获取包络体中心位置
             // The floor sits at the lowest point of the geometry, so the tank bottom touches the
@@ -117,7 +117,7 @@ namespace GH_IxviRenCFD.Component
             double Z = VesselBox.Max.Z - VesselBox.Min.Z;
             // Windward extends toward minus X and leeward toward plus X. Example: geometry 10 long
             // centred at 0 with defaults 3 and 15 gives X from -35 to 155.
-            Rhino.Geometry.Interval posX = new Rhino.Geometry.Interval(boxCenter.X - X / 2 - offset_x * X, boxCenter.X + X / 2 + offset_z_flow * X);
+            Rhino.Geometry.Interval posX = new Rhino.Geometry.Interval(boxCenter.X - X / 2 - offset_windward * X, boxCenter.X + X / 2 + offset_leeward * X);
             Rhino.Geometry.Interval posY = new Rhino.Geometry.Interval(boxCenter.Y - Y / 2 - offset_sides * Y, boxCenter.Y + Y / 2 + offset_sides * Y);
             // Z starts at the geometry base: height 10 with top offset 5 gives 0 to 60.
             Rhino.Geometry.Interval posZ = new Rhino.Geometry.Interval(boxcenter_2.Z, boxcenter_2.Z + Z + offset_z_top * Z);

@@ -119,16 +119,16 @@ namespace GH_IxviRenCFD.Component
             double v0 = 0;
             DA.GetData(1, ref flowDirection);
             DA.GetData(2, ref v0);
-            int gourdrough = 0;
+            int groundRoughness = 0;
             // The success flag records whether a roughness was supplied, not the value, so it
             // decides the inlet type below.
-            bool gh = DA.GetData(3, ref gourdrough);
+            bool hasRoughness = DA.GetData(3, ref groundRoughness);
 
-            int offset_x = 0, offset_z_top = 0, offset_sides = 0, offset_z_flow = 0;
-            DA.GetData(4, ref offset_x);
+            int offset_windward = 0, offset_z_top = 0, offset_sides = 0, offset_leeward = 0;
+            DA.GetData(4, ref offset_windward);
             DA.GetData(5, ref offset_z_top);
             DA.GetData(6, ref offset_sides);
-            DA.GetData(7, ref offset_z_flow);
+            DA.GetData(7, ref offset_leeward);
 
 
             Rhino.Geometry.Point3d boxCenter = VesselBox.Center;//获取包络体中心位置
@@ -141,7 +141,7 @@ namespace GH_IxviRenCFD.Component
             double Z = VesselBox.Max.Z - VesselBox.Min.Z;
             // The tunnel is first laid out along plus X, windward on the minus side; the rotation
             // then aligns that axis with the wind.
-            Rhino.Geometry.Interval posX = new Rhino.Geometry.Interval(boxCenter.X - X / 2 - offset_x * X, boxCenter.X + X / 2 + offset_z_flow * X);
+            Rhino.Geometry.Interval posX = new Rhino.Geometry.Interval(boxCenter.X - X / 2 - offset_windward * X, boxCenter.X + X / 2 + offset_leeward * X);
             Rhino.Geometry.Interval posY = new Rhino.Geometry.Interval(boxCenter.Y - Y / 2 - offset_sides * Y, boxCenter.Y + Y / 2 + offset_sides * Y);
             Rhino.Geometry.Interval posZ = new Rhino.Geometry.Interval(boxcenter_2.Z, boxcenter_2.Z + Z + offset_z_top * Z);
 
@@ -162,11 +162,11 @@ namespace GH_IxviRenCFD.Component
             Rhino.Geometry.Surface top = srfs?.ToList()[5];
             // Both inlet variants are built but only one is added; the cast is only meaningful
             // when a roughness was supplied.
-            BoundaryComponent sumbox_inlet = new BoundaryComponent("inlet", inlet, mBoundaryType.VelocityProfile, new Flu_VelocityProfile(v0, (mGroundCoarse)gourdrough));
+            BoundaryComponent sumbox_inlet = new BoundaryComponent("inlet", inlet, mBoundaryType.VelocityProfile, new Flu_VelocityProfile(v0, (mGroundCoarse)groundRoughness));
             BoundaryComponent sumbox_inlet_uniform = new BoundaryComponent("inlet", inlet, mBoundaryType.VelocityInlet, v0, 5, 10);
             // Exactly one inlet named inlet is added, either the roughness profile or the uniform
             // speed.
-            bcs.Add(gh ? sumbox_inlet : sumbox_inlet_uniform);
+            bcs.Add(hasRoughness ? sumbox_inlet : sumbox_inlet_uniform);
             bcs.Add(new BoundaryComponent("outlet", outlet, mBoundaryType.PressureOutlet));
             bcs.Add(new BoundaryComponent("side1", side1, mBoundaryType.Symmetry));
             bcs.Add(new BoundaryComponent("side2", side2, mBoundaryType.Symmetry));
