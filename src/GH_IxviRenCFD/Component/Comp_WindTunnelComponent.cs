@@ -9,14 +9,7 @@ using Telretix.GH.CFD.Template;
 using Telretix.CFD.Entities.Set;
 using System.Drawing;
 using Grasshopper.GUI;
-using Concurrent = System.Collections.Concurrent;
-using Threading = System.Threading;
-using Diagnostics = System.Diagnostics;
-using Enum = System.Enum;
-using Directory = System.IO.Directory;
-using StreamWriter = System.IO.StreamWriter;
 using Telretix.Geometry;
-using Path = System.IO.Path;
 using Telretix.GH.CFD.Data;
 using System.Runtime.Remoting.Messaging;
 using Grasshopper.Kernel.Parameters;
@@ -80,8 +73,8 @@ namespace GH_IxviRenCFD.Component
             switch (crtMode)
             {
                 case mBoundaryType.Outflow:
-                    var b_inflow = new BoundaryComponent(name, geo, crtMode);
-                    DA.SetData(0, b_inflow);
+                    var b_outflow = new BoundaryComponent(name, geo, crtMode);
+                    DA.SetData(0, b_outflow);
                     drawcolors.Add(System.Drawing.Color.Aqua);
                     break;
                 case mBoundaryType.PressureOutlet:
@@ -139,17 +132,14 @@ namespace GH_IxviRenCFD.Component
             {
                 if (geo != null)
                 {
-                    GeometryBase geometry = geo;
                     // The colour is looked up by the geometry's index in drawbreps, so drawcolors
                     // must gain exactly one entry per geometry added; SolveInstance adds both in
                     // the same pass, and a mode that hits the default branch leaves drawbreps one
                     // longer than drawcolors. IndexOf returns the first match, so a geometry
                     // instance added twice takes the colour of its first entry.
                     var mColor = (this.Attributes.Selected && !this.Locked) ? System.Drawing.Color.Black : drawcolors[drawbreps.IndexOf(geo)];
-                    // Both branches give 0.5, so selection changes only the colour, not the
-                    // transparency.
-                    var mTrans = (this.Attributes.Selected && !this.Locked) ? 0.5 : 0.5;
-                    DrawGeometry(geometry, args, mColor, mTrans);
+                    // Selection changes only the colour, not the transparency.
+                    DrawGeometry(geo, args, mColor, 0.5);
                 }
             }
         }
@@ -286,27 +276,27 @@ namespace GH_IxviRenCFD.Component
             {
                 if (op is Param_String s)
                 {
-                    base.Params.RegisterInputParam((IGH_Param)(Param_String)op);
+                    base.Params.RegisterInputParam(s);
                 }
                 if (op is Param_Number d)
                 {
-                    base.Params.RegisterInputParam((IGH_Param)(Param_Number)op);
+                    base.Params.RegisterInputParam(d);
                 }
                 if (op is Param_Integer i)
                 {
-                    base.Params.RegisterInputParam((IGH_Param)(Param_Integer)op);
+                    base.Params.RegisterInputParam(i);
                 }
                 if (op is Param_Geometry g)
                 {
-                    base.Params.RegisterInputParam((IGH_Param)(Param_Geometry)op);
+                    base.Params.RegisterInputParam(g);
                 }
                 if (op is Param_GenericObject o)
                 {
-                    base.Params.RegisterInputParam((IGH_Param)(Param_GenericObject)op);
+                    base.Params.RegisterInputParam(o);
                 }
                 if (op is Param_Boolean b)
                 {
-                    base.Params.RegisterInputParam((IGH_Param)(Param_Boolean)op);
+                    base.Params.RegisterInputParam(b);
                 }
             }
             Params.OnParametersChanged();
@@ -382,12 +372,12 @@ namespace GH_IxviRenCFD.Component
         {
             get
             {
-                var tempStart = base.ClippingBox;
+                var box = base.ClippingBox;
 
-                foreach (var h in this.Params)
+                foreach (var param in this.Params)
                 {
-                    if (h is IGH_PreviewObject && !(h as IGH_PreviewObject).Hidden && (h as IGH_PreviewObject).IsPreviewCapable)
-                        tempStart.Union((h as IGH_PreviewObject).ClippingBox);
+                    if (param is IGH_PreviewObject preview && !preview.Hidden && preview.IsPreviewCapable)
+                        box.Union(preview.ClippingBox);
                 }
 
                 // Geometry in the preview is added to the box so the viewport does not clip shaded
@@ -396,10 +386,10 @@ namespace GH_IxviRenCFD.Component
                 {
                     if (brep != null)
                     {
-                        tempStart.Union(brep.GetBoundingBox(true));
+                        box.Union(brep.GetBoundingBox(true));
                     }
                 }
-                return tempStart;
+                return box;
             }
         }
         #endregion
