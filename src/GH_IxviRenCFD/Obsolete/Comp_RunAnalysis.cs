@@ -55,8 +55,7 @@ namespace GH_IxviRenCFD.Obsolete
 
             pManager.AddGenericParameter("zone_probe", "zoneprobe", "流域探针", GH_ParamAccess.item);
 
-            int vv;
-            vv = pManager.AddGenericParameter("vofoption", "vofoption", "多相流选项", GH_ParamAccess.item);
+            int vofIndex = pManager.AddGenericParameter("vofoption", "vofoption", "多相流选项", GH_ParamAccess.item);
 
             // Input indices are fixed: the solve reads 5 exit, 6 write, 7 run, 8 processors;
             // reordering these breaks the GetData calls.
@@ -73,7 +72,7 @@ namespace GH_IxviRenCFD.Obsolete
             pManager[1].Optional = true;
             pManager[2].Optional = true;
             pManager[3].Optional = true;
-            pManager[vv].Optional = true;
+            pManager[vofIndex].Optional = true;
         }
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -84,34 +83,33 @@ namespace GH_IxviRenCFD.Obsolete
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
+            bool write = false;
             bool run = false;
-            bool e = false;
             // Input 6, the _write_ toggle, gates everything: nothing is written or returned until
             // it is true.
-            if (!DA.GetData(6, ref run)) return;
-            if (!run) return;
+            if (!DA.GetData(6, ref write)) return;
+            if (!write) return;
 
             // Input 7, _run_, decides only whether the solver process is started at the end.
-            DA.GetData(7, ref e);
+            DA.GetData(7, ref run);
 
-            var ass = new CFDModelAssembly();
-            if (!DA.GetData(0, ref ass) || ass == null) return;
+            var assembly = new CFDModelAssembly();
+            if (!DA.GetData(0, ref assembly) || assembly == null) return;
 
             #region 卷积Fluent U向量文件
             DA.GetData(8, ref processor);
 
             // The work directory is cleaned before the new files are written into it.
-            FluentHelper.CleanFile(ass.PathData.WorkDirectory);
+            FluentHelper.CleanFile(assembly.PathData.WorkDirectory);
 
             // Only the first velocity inlet receives the generated velocity-profile file; any
             // further inlets are ignored here.
-            var forceBc =
-                ass.Comps.Where(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.VelocityProfile)
+            var inlet =
+                assembly.Comps.Where(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.VelocityProfile)
                      .FirstOrDefault();
-            if (forceBc != null)
+            if (inlet != null)
             {
-                var forceFileName = ass.PathData.UDFFullPath;
-                forceBc.Vel_Profile.GenUDFFile(forceFileName);
+                inlet.Vel_Profile.GenUDFFile(assembly.PathData.UDFFullPath);
             }
             #endregion
 
@@ -135,8 +133,8 @@ namespace GH_IxviRenCFD.Obsolete
             DA.GetData(5, ref exitAfterCompute);
             #endregion
 
-            VOFControler transSetter = null;
-            DA.GetData(4, ref transSetter);
+            VOFControler vof = null;
+            DA.GetData(4, ref vof);
 
             //get Cp
             bool hasCpField = false;
@@ -163,64 +161,63 @@ namespace GH_IxviRenCFD.Obsolete
             {
                 // Cp output requires at least one VelocityProfile boundary; without one it is
                 // refused.
-                var v0 = ass.Comps.FirstOrDefault(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.VelocityProfile)?.Vel_Profile;
-                if (v0 == null)
+                var profile = assembly.Comps.FirstOrDefault(x => x.BoundaryType == Telretix.CFD.Entities.AnsysEnum.mBoundaryType.VelocityProfile)?.Vel_Profile;
+                if (profile == null)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Cp需要带风剖面的速度入口（inlet）边界！");
                     return;
                 }
-                Telretix.CFD.Entities.Set.Flu_FieldFunc.GenLoadCpmFunc("Cp", v0.v0, ass.PathData.CpFieldFullPath);
+                Telretix.CFD.Entities.Set.Flu_FieldFunc.GenLoadCpmFunc("Cp", profile.v0, assembly.PathData.CpFieldFullPath);
 
             }
 
-            var bounds = ass.Comps.Select(x => x.ToFluent()).ToList();
-            var probesGen = probes.Select(x => x).ToList();
+            var bounds = assembly.Comps.Select(x => x.ToFluent()).ToList();
 
             // Probes get one-based tags in list order; after the flatten above, moving an upstream
             // branch renumbers every probe.
-            var i1 = 1;
-            foreach (var i in probesGen)
+            var tag = 1;
+            foreach (var probe in probes)
             {
-                i.PointTag = i1;
-                i1++;
+                probe.PointTag = tag;
+                tag++;
             }
             var names = probes.Select(x => x.ReportDefineName).ToList();
 
-            var reportFile = new Telretix.CFD.Entities.Output.Flu_ReportFile("ixviren", ass.PathData.fluentReportName, names, set.FlowModel);
+            var reportFile = new Telretix.CFD.Entities.Output.Flu_ReportFile("ixviren", assembly.PathData.fluentReportName, names, set.FlowModel);
 
-            FluentHelper frr = new FluentHelper(ass.PathData.FluentPath,
+            FluentHelper helper = new FluentHelper(assembly.PathData.FluentPath,
                 bounds,
                 new Telretix.CFD.Entities.Set.Flu_Model_Viscous(set.Viscous),
                new Telretix.CFD.Entities.Set.Flu_Define_SteadyStatus(set.FlowModel),
-               probesGen,
+               probes,
                reportFile,
                zoneProbes.Fields?.Select(x=>(int)x).ToList(),
                set,
-               transSetter)
+               vof)
             {
                 transSaveFreq = zoneProbes.SaveFrequence
             };
 
             // The existence check comes after the helper is built but before any script is
             // written, so a missing executable stops the run with only a warning.
-            if (!File.Exists(ass.PathData.FluentPath))
+            if (!File.Exists(assembly.PathData.FluentPath))
             {
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "fluent.exe未找到，请重新设置！");
                 return;
             }
 
-            if (run)
+            if (write)
             {
-                    frr.GenTUIFile(ass.PathData.fluentMeshName, ass.PathData.FluentScriptFullPath, exitAfterCompute, ass.PathData.transientExportDirFullPath);
+                    helper.GenTUIFile(assembly.PathData.fluentMeshName, assembly.PathData.FluentScriptFullPath, exitAfterCompute, assembly.PathData.transientExportDirFullPath);
             }
 
 
             DA.SetDataList(1, probes);
-            DA.SetData(0, ass);
+            DA.SetData(0, assembly);
 
             // Outputs are set before the solver starts, so downstream components get the assembly
             // even when the solver is not launched.
-            if (e) frr.Start(ass.PathData.fluentScriptName, ass.PathData.WorkDirectory, runMode, processor);
+            if (run) helper.Start(assembly.PathData.fluentScriptName, assembly.PathData.WorkDirectory, runMode, processor);
 
         }
         protected override void AppendAdditionalComponentMenuItems(ToolStripDropDown menu)
