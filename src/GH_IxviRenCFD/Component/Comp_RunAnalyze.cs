@@ -1,5 +1,4 @@
 using Grasshopper.Kernel;
-using GH = Grasshopper;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -19,8 +18,6 @@ using System.IO;
 using Rhino;
 using Telretix.GH.CFD.Template;
 using System.Linq;
-using Image = System.Drawing.Image;
-using Telretix.CFD.Entities.Output;
 using Telretix.CFD.Entities.Set.Vof;
 
 namespace GH_IxviRenCFD.Component
@@ -52,7 +49,7 @@ namespace GH_IxviRenCFD.Component
         [telretixParam2(eIOType.Input, 6, "exit after analyze", "计算完后自动退出", DefaultValue = true)]
         private bool exitafteranalyze;
 
-        [telretixParam2(eIOType.Input, 7, "num of processsor", "并行计算cpu核数", DefaultValue = true, Optional = true)]
+        [telretixParam2(eIOType.Input, 7, "num of processsor", "并行计算cpu核数", DefaultValue = 1, Optional = true)]
         private int processor;
 
         [telretixParam2(eIOType.Input, 8, "write", "", DefaultValue = true)]
@@ -113,23 +110,17 @@ namespace GH_IxviRenCFD.Component
                 FluentAssembly.CleanFile(assembly.PathData?.WorkDirectory);
                 // Only the first inlet is used for the velocity profile UDF; further inlets do not
                 // contribute a UDF file here.
-                var inIt = assembly.Comps.Where(x => x.BoundaryType == mBoundaryType.VelocityProfile).FirstOrDefault();
-                if (inIt != null)
+                var inlet = assembly.Comps.Where(x => x.BoundaryType == mBoundaryType.VelocityProfile).FirstOrDefault();
+                if (inlet != null)
                 {
-
-                    var v = inIt.Vel_Profile;
-
                     #region OldVersion
 
-                    string Path1 = assembly.PathData.UDFFullPath;
-
-
-                    v.GenUDFFile(Path1);
+                    inlet.Vel_Profile.GenUDFFile(assembly.PathData.UDFFullPath);
 
                     #endregion OldVersion
                 }
 
-                bool flag = false;
+                bool probeAsksCp = false;
 
                 // Looks for any point probe asking for the Cp field; one match is enough to
                 // require the Cp field function.
@@ -139,27 +130,26 @@ namespace GH_IxviRenCFD.Component
                     {
                         if (pt is PointProbe pr_ && pr_.Fields.Any(x => x == mReportField.Cp))
                         {
-                            flag = true;
+                            probeAsksCp = true;
                             break;
                         }
                     }
                 }
 
-                Telretix.CFD.Entities.Output.ZoneProbe zoneressstuff = zoneprob;
                 // A missing zone probe or a missing field list counts as no Cp request, since a
                 // null result compares unequal to true.
-                bool flag2 = zoneressstuff?.Fields?.Any(y => y == mReportField.Cp) == true;
-                if (flag || flag2)
+                bool zoneAsksCp = zoneprob?.Fields?.Any(y => y == mReportField.Cp) == true;
+                if (probeAsksCp || zoneAsksCp)
                 {
                     // This is reached only when Cp was requested, and Cp is normalised by the inlet
                     // reference velocity v0 with density 1.225; without an inlet it is refused.
-                    var ipt = assembly.Comps.FirstOrDefault(x => x.BoundaryType == mBoundaryType.VelocityProfile)?.Vel_Profile;
-                    if (ipt == null)
+                    var profile = assembly.Comps.FirstOrDefault(x => x.BoundaryType == mBoundaryType.VelocityProfile)?.Vel_Profile;
+                    if (profile == null)
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Cp需要带风剖面的速度入口（inlet）边界！");
                         return;
                     }
-                    Flu_FieldFunc.GenLoadCpmFunc("Cp", ipt.v0, assembly.PathData.CpFieldFullPath, 1.225);
+                    Flu_FieldFunc.GenLoadCpmFunc("Cp", profile.v0, assembly.PathData.CpFieldFullPath, 1.225);
                 }
 
                 #endregion velstuff
@@ -171,11 +161,10 @@ namespace GH_IxviRenCFD.Component
                 var bcs = assembly.Comps.Select(x => x.ToFluent()).ToList();
 
                 //探针创建
-                var probes = ptprobes.Select(x => x).ToList();
                 // Probe tags are numbered from 1 in input order, so reordering the probe input
                 // changes every tag in the written script.
                 int c = 1;
-                foreach (var item in probes)
+                foreach (var item in ptprobes)
                 {
                     item.PointTag = c;
                     c++;
@@ -195,14 +184,13 @@ namespace GH_IxviRenCFD.Component
                 Message = "CurrentUnit:" + unit.ToString();
                 switch (unit)
                 {
-                    // Only millimetres and metres are accepted; the cast below maps millimetres to
-                    // 0 and metres to 1, so the cfdUnit enum order must stay in step with this.
+                    // Only millimetres and metres are accepted.
                     case UnitSystem.Millimeters:
                     case UnitSystem.Meters:
-                        var u1 = 0;
+                        var cfdUnit = FluentAssembly.cfdUnit.mm;
                         if (unit == UnitSystem.Meters)
                         {
-                            u1 = 1;
+                            cfdUnit = FluentAssembly.cfdUnit.m;
                         }
 
                         // Optional inputs are passed only when they actually received data,
@@ -214,7 +202,7 @@ namespace GH_IxviRenCFD.Component
                             reportFile,
                             HasGot("zoneprob") ? zoneprob : null, recipe, HasGot("vofcontroler") ? vofcontroler : null,HasGot("reportFiles")?reportFiles:null)
                         {
-                            UnitSystem = (FluentAssembly.cfdUnit)u1
+                            UnitSystem = cfdUnit
                         };
                         // This check comes after the assembly is built but before anything is
                         // written, so a missing solver path leaves no script behind.
