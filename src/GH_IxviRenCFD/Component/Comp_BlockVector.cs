@@ -168,7 +168,7 @@ namespace GH_IxviRenCFD.Component
                 foreach (var param in Params)
                 {
                     //如果参数是可预览的 且是激活的
-                    if ((param as IGH_PreviewObject) is IGH_PreviewObject preview && !preview.Hidden && preview.IsPreviewCapable)
+                    if (param is IGH_PreviewObject preview && !preview.Hidden && preview.IsPreviewCapable)
                     {
                         //则使模型包含该参数的预览范围
                         bx.Union(preview.ClippingBox);

@@ -6,7 +6,6 @@ using Telretix.CFD.Entities.Output;
 using Telretix.GH.CFD;
 using Telretix.GH.CFD.Extensions;
 using Telretix.GH.CFD.Template;
-using NameSpace = Telretix.GH.CFD;
 
 namespace GH_IxviRenCFD.Component
 {

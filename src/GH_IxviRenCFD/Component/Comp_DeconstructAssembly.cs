@@ -38,13 +38,13 @@ namespace GH_IxviRenCFD.Component
         {
             // Starts from a fresh assembly so that the outputs below still read an object when no
             // input is supplied.
-            var aa = new CFDModelAssembly();
-            DA.GetData(0, ref aa);
-            DA.SetDataList(0, aa.Comps);
+            var assembly = new CFDModelAssembly();
+            DA.GetData(0, ref assembly);
+            DA.SetDataList(0, assembly.Comps);
             // The assembly point is converted to a Rhino point before output; this assumes Point
             // is set.
-            DA.SetData(1, aa.Point.ToRhino());
-            DA.SetData(2, aa.PathData);
+            DA.SetData(1, assembly.Point.ToRhino());
+            DA.SetData(2, assembly.PathData);
         }
     }
 }

@@ -29,13 +29,13 @@ namespace GH_IxviRenCFD.Component
         {
             // A default instance is used when the input is empty, so the outputs still read its
             // default fields.
-            BoundaryComponent aa = new BoundaryComponent();
-            DA.GetData(0, ref aa);
-            DA.SetData(0, aa.Name);
-            DA.SetData(1, aa.Geo);
+            BoundaryComponent component = new BoundaryComponent();
+            DA.GetData(0, ref component);
+            DA.SetData(0, component.Name);
+            DA.SetData(1, component.Geo);
             // The enum is output as its integer value, so downstream comparisons rely on the enum
             // numbering.
-            DA.SetData(2, (int)aa.BoundaryType);
+            DA.SetData(2, (int)component.BoundaryType);
         }
     }
 }

@@ -28,18 +28,18 @@ namespace GH_IxviRenCFD.Component
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            telretixCFDPathControler td = new telretixCFDPathControler();
+            telretixCFDPathControler pathData = new telretixCFDPathControler();
 
             // If the input is empty or not this type, the default-constructed controller created
             // above is what gets deconstructed.
-            DA.GetData(0, ref td);
+            DA.GetData(0, ref pathData);
 
             // Output order here must match the registration order: dir, ICEM, Fluent, msh, 3dm.
-            DA.SetData(0, td.WorkDirectory);
-            DA.SetData(1, td.ICEMPath);
-            DA.SetData(2, td.FluentPath);
-            DA.SetData(3, td.FluentMshFullPath);
-            DA.SetData(4, td.RhinoFileFullPath);
+            DA.SetData(0, pathData.WorkDirectory);
+            DA.SetData(1, pathData.ICEMPath);
+            DA.SetData(2, pathData.FluentPath);
+            DA.SetData(3, pathData.FluentMshFullPath);
+            DA.SetData(4, pathData.RhinoFileFullPath);
         }
 
         protected override System.Drawing.Bitmap Icon

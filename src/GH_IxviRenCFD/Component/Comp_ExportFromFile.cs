@@ -9,7 +9,6 @@ using Telretix.CFD.Entities.Boundary;
 using Telretix.CFD.Entities.Output;
 using Telretix.CFD.Entities.Set.recipe;
 using Telretix.CFD.Entities.Set.Vof;
-using PointF = Rhino.Geometry.Point3f;
 using Telretix.Geometry;
 using Telretix.GH.CFD.Extensions;
 using Grasshopper;

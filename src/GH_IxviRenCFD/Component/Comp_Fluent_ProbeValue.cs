@@ -11,7 +11,6 @@ using Telretix.GH.CFD;
 using Telretix.GH.CFD.Template;
 using Telretix.GH.CFD.IO;
 using Telretix.CFD.Entities.AnsysEnum;
-using NameSpace = Telretix.GH.CFD;
 
 namespace GH_IxviRenCFD.Component
 {
@@ -203,7 +202,7 @@ namespace GH_IxviRenCFD.Component
         }
         public void SetGeneralMode(object o, EventArgs e)
         {
-            var stra = new Grasshopper.Kernel.Parameters.Param_GenericObject
+            var assembly = new Grasshopper.Kernel.Parameters.Param_GenericObject
             {
                 Name = "Wind Tunnel Assembly",
                 NickName = "Assembly",
@@ -229,7 +228,7 @@ namespace GH_IxviRenCFD.Component
             };
 
 
-            var stround = new Grasshopper.Kernel.Parameters.Param_Number
+            var flowTime = new Grasshopper.Kernel.Parameters.Param_Number
             {
                 Name = "FlowTime",
                 NickName = "FlowTime",
@@ -237,7 +236,7 @@ namespace GH_IxviRenCFD.Component
                 Access = GH_ParamAccess.item
             };
 
-            var offTog = new Grasshopper.Kernel.Parameters.Param_Boolean
+            var toggle = new Grasshopper.Kernel.Parameters.Param_Boolean
             {
                 Name = "Toggle",
                 NickName = "Toggle",
@@ -246,7 +245,7 @@ namespace GH_IxviRenCFD.Component
             };
             // The default is false so that switching layouts never triggers a computation by
             // itself.
-            offTog.SetPersistentData(false);
+            toggle.SetPersistentData(false);
 
             var point = new Grasshopper.Kernel.Parameters.Param_Point
             {
@@ -268,7 +267,7 @@ namespace GH_IxviRenCFD.Component
             // code that reads inputs by index depends on this order.
             var iPara = new List<Object>
             {
-                stra,outPutSurfaceRecord,field,stround,offTog
+                assembly,outPutSurfaceRecord,field,flowTime,toggle
             };
             var oPara = new List<Object>
             {
@@ -290,14 +289,14 @@ namespace GH_IxviRenCFD.Component
                 Access = GH_ParamAccess.item
             };
 
-            var offTog = new Grasshopper.Kernel.Parameters.Param_Boolean
+            var toggle = new Grasshopper.Kernel.Parameters.Param_Boolean
             {
                 Name = "Toggle",
                 NickName = "Toggle",
                 Description = "",
                 Access = GH_ParamAccess.item
             };
-            offTog.SetPersistentData(false);
+            toggle.SetPersistentData(false);
 
             var point = new Grasshopper.Kernel.Parameters.Param_Point
             {
@@ -318,7 +317,7 @@ namespace GH_IxviRenCFD.Component
 
             var iPara = new List<Object>
             {
-                filePath,offTog
+                filePath,toggle
             };
             var oPara = new List<Object>
             {

@@ -1,4 +1,3 @@
-using GH = Grasshopper;
 using System;
 using System.Collections.Generic;
 using Grasshopper;
@@ -57,10 +56,10 @@ namespace GH_IxviRenCFD.Component
             pManager.AddTextParameter("_phase2_", "_phase2_", "phase2 name",GH_ParamAccess.item, "water-liquid");
             // Only body force is marked optional; an unset phase or gravity input ends the solve
             // with no output.
-            int inddd=  pManager.AddBooleanParameter("body_force_", "body_force_", "考虑体积力", GH_ParamAccess.item, false);
+            int bodyForceIndex = pManager.AddBooleanParameter("body_force_", "body_force_", "考虑体积力", GH_ParamAccess.item, false);
             pManager.AddTextParameter("_zone_names", "_zone_names", "用于初始化的区域的名称\nname of zone",GH_ParamAccess.list);
             pManager.AddBoxParameter("_zones", "_zones", "用于初始化的区域的几何，box", GH_ParamAccess.list);
-            pManager[inddd].Optional = true;
+            pManager[bodyForceIndex].Optional = true;
 
         }
 
@@ -78,7 +77,7 @@ namespace GH_IxviRenCFD.Component
             }
             string phase1 = string.Empty;
             string phase2 = string.Empty;
-            bool bdf = false;
+            bool bodyForce = false;
             if (!DA.GetData(1, ref phase1))
             {
                 return;
@@ -89,14 +88,14 @@ namespace GH_IxviRenCFD.Component
 
             }
 
-            DA.GetData(3, ref bdf);
+            DA.GetData(3, ref bodyForce);
 
             var names = new List<string>();
             DA.GetDataList(4, names);
             var boxes = new List<Box>();
             DA.GetDataList(5, boxes);
-            DefOfGravity def0 = new DefOfGravity(gravity.X, gravity.Y, gravity.Z);
-            DefOfMultiPhase def1 = new DefOfMultiPhase(phase1, phase2, bdf);
+            DefOfGravity gravityDef = new DefOfGravity(gravity.X, gravity.Y, gravity.Z);
+            DefOfMultiPhase multiPhaseDef = new DefOfMultiPhase(phase1, phase2, bodyForce);
 
             // Names and boxes pair up by index, so the two lists must be the same length; two
             // empty lists give no initial regions.
@@ -121,7 +120,7 @@ namespace GH_IxviRenCFD.Component
             }
 
 
-            DA.SetData(0, new VOFControler(def0, def1,regions) {CourantNum= CourantNum,
+            DA.SetData(0, new VOFControler(gravityDef, multiPhaseDef,regions) {CourantNum= CourantNum,
                 initialTimeStepSize= initialTimeStepSize,NumOfFixedTimeStep= NumOfFixedTimeStep,
                 minTimeStepSize= minTimeStepSize,maxTimeStepSize= maxTimeStepSize,
                 minStepChangeFactor= minStepChangeFactor,maxStepChangeFactor= maxStepChangeFactor,

@@ -116,15 +116,15 @@ namespace GH_IxviRenCFD.Component
                     // The face centroid is both the arrow base and the query point for the nearest
                     // sample.
                     _disppoint.Add(masscenter);
-                    List<double> pddis = points.Select(x => x.DistanceTo(masscenter)).ToList();
+                    List<double> distances = points.Select(x => x.DistanceTo(masscenter)).ToList();
 
-                    // The distances are copied before sorting so that pddis keeps the same order
-                    // as points and values.
-                    List<double> pddis2 = pddis.Select(x => x).ToList();
-                    pddis2.Sort();
+                    // The distances are copied before sorting so that they keep the same order as
+                    // points and values.
+                    List<double> sortedDistances = distances.Select(x => x).ToList();
+                    sortedDistances.Sort();
                     // This finds the nearest sample point. On equal distances the first one in
                     // input order wins. It only returns -1 when points is empty.
-                    var targetIndex = pddis.IndexOf(pddis2.FirstOrDefault());
+                    var targetIndex = distances.IndexOf(sortedDistances.FirstOrDefault());
                     if(targetIndex != -1)
                     {
                         // values is indexed by the position in points, so both lists must be

@@ -90,9 +90,9 @@ namespace GH_IxviRenCFD.Component
             }
 
             //获取边界名称
-            List<string> glist = asm.Comps.Select(x => x.Name).ToList();
+            List<string> parts = asm.Comps.Select(x => x.Name).ToList();
             //获取边界层
-            List<string> rlist = asm != null && asm.Comps != null ? asm.Comps.ToList().Where(x => x.mGenPrism).Select(x => x.Name).ToList() : new List<string>();
+            List<string> prismParts = asm != null && asm.Comps != null ? asm.Comps.ToList().Where(x => x.mGenPrism).Select(x => x.Name).ToList() : new List<string>();
             // Density, refinement and global settings stay null or empty when not connected; they
             // are passed on to the mesher as they are.
             Meshing_Density den = null;
@@ -112,7 +112,7 @@ namespace GH_IxviRenCFD.Component
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "icem程序路径有误！");
                 return;
             }
-            MeshControler MC = new MeshControler(pathControler.ICEMPath);
+            MeshControler mesher = new MeshControler(pathControler.ICEMPath);
 
 
             bool success = false;
@@ -136,9 +136,9 @@ namespace GH_IxviRenCFD.Component
 
             // Success only reflects the mesher result; the assembly and mesh path are output
             // whatever that result is.
-            success = MC.InitialComponent(runmode, pathControler.WorkDirectory,
+            success = mesher.InitialComponent(runmode, pathControler.WorkDirectory,
                 pathControler.RhinoFileFullPath, asm.Point,
-                rfs, gs, glist, den, rlist, pathControler.ICEMScriptName,
+                rfs, gs, parts, den, prismParts, pathControler.ICEMScriptName,
                 pathControler._3dm2tinPath, pathControler.ICEMprjFileName,pathControler._fluent6Exe);
             DA.SetData(0, asm);
             DA.SetData(1, success);

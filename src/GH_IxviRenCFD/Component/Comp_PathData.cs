@@ -36,9 +36,9 @@ namespace GH_IxviRenCFD.Component
 
             // Constructor order is directory, ICEM, Fluent, unlike the input order ICEM, Fluent,
             // directory.
-            telretixCFDPathControler tcD = new telretixCFDPathControler(dir, icem, fluent);
+            telretixCFDPathControler pathData = new telretixCFDPathControler(dir, icem, fluent);
 
-            DA.SetData(0, tcD);
+            DA.SetData(0, pathData);
         }
 
         protected override System.Drawing.Bitmap Icon

@@ -15,7 +15,7 @@ namespace GH_IxviRenCFD.Component
     /// </summary>
     public class Comp_PreviewPointAsSphere: IxvirenCFD_CompBase
     {
-        private Point3d pts;
+        private Point3d point;
         private double radius = 50d;
         private List<Point3d> myptslist;
         private List<Mesh> _drawmesh;
@@ -51,14 +51,14 @@ namespace GH_IxviRenCFD.Component
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            if (!DA.GetData(0, ref pts)) { return; }
+            if (!DA.GetData(0, ref point)) { return; }
 
 
-            myptslist.Add(pts);
+            myptslist.Add(point);
 
             DA.GetData(2, ref radius);
             // A 20 by 20 sphere mesh per point; the radius defaults to 50 model units.
-            _drawmesh.Add(Mesh.CreateFromSphere(new Sphere(pts, radius), 20, 20));
+            _drawmesh.Add(Mesh.CreateFromSphere(new Sphere(point, radius), 20, 20));
             DA.GetData(1, ref color);
             mats.Add(new DisplayMaterial(color));
 

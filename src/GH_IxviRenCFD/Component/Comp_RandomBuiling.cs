@@ -27,7 +27,7 @@ namespace GH_IxviRenCFD.Component
         /// Added to the time-based seed and bumped after each solve, so two solves within the same
         /// second still get different sequences.
         /// </summary>
-        int my=0;//防止随机序列固定
+        int seedOffset=0;//防止随机序列固定
 
         public Comp_RandomBuiling() : base("Random Building", "Random Building", "随机创建一个简单的几何体", "01.Geometry", "IxviRenCFD")
         {
@@ -43,10 +43,10 @@ namespace GH_IxviRenCFD.Component
         {
             // Seed comes from the current seconds text parsed as an int, so it changes each second
             // and stays within int range.
-            Random km = new Random((int.Parse(DateTime.Now.ToString("ssss")) + my));
-            var h1 = km.NextDouble();
-            var h2 = km.NextDouble();
-            var h3 = km.NextDouble();
+            Random random = new Random((int.Parse(DateTime.Now.ToString("ssss")) + seedOffset));
+            var h1 = random.NextDouble();
+            var h2 = random.NextDouble();
+            var h3 = random.NextDouble();
 
             // Each factor is clamped to 0.5..1, so every side spans half to the full maximum; with
             // maxW 10000 and h1 0.3, w is 5000.
@@ -73,7 +73,7 @@ namespace GH_IxviRenCFD.Component
             bx.Add(br.Surfaces[3].ToBrep());
             bx.Add(br.Surfaces[5].ToBrep());
             brps = bx;
-            my++;
+            seedOffset++;
         }
     }
 }

@@ -41,21 +41,21 @@ namespace GH_IxviRenCFD.Component
 
         void fileHandler(object sender, EventArgs e)
         {
-            using var fpt = new OpenFileDialog();
-            if (fpt.ShowDialog() == DialogResult.OK)
+            using var dialog = new OpenFileDialog();
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
-                outfile = fpt.FileName;
+                outfile = dialog.FileName;
                 // Expire only after a confirmed choice, so cancelling keeps the previous path.
                 this.ExpireSolution(true);
             }
         }
         void directoryHandler(object sender, EventArgs e)
         {
-            using var fpt = new System.Windows.Forms.FolderBrowserDialog();
+            using var dialog = new System.Windows.Forms.FolderBrowserDialog();
 
-            if (fpt.ShowDialog() == DialogResult.OK)
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
-                outfile = fpt.SelectedPath;
+                outfile = dialog.SelectedPath;
                 this.ExpireSolution(true);
             }
         }

@@ -19,8 +19,8 @@ namespace GH_IxviRenCFD.Component
     public class Comp_ViewAssemb : IxvirenCFD_CompBase
     {
         private double fontsize = 100;
-        private System.Drawing.Color mycl;
-        Dictionary<string, Plane> mypost;
+        private System.Drawing.Color wireColor;
+        Dictionary<string, Plane> labelPlanes;
         List<Brep> brps;
         List<Surface> srfs;
         private int wirewidth = 1;
@@ -47,7 +47,7 @@ namespace GH_IxviRenCFD.Component
         {
             // The lists are cleared per solution so that the preview and clipping box reflect only
             // the latest assembly.
-            mypost = new Dictionary<string, Plane>();
+            labelPlanes = new Dictionary<string, Plane>();
             brps = new List<Brep>();
             srfs = new List<Surface>();
             base.BeforeSolveInstance();
@@ -60,12 +60,12 @@ namespace GH_IxviRenCFD.Component
             if (!DA.GetData(0, ref _assem)) { return; }
             DA.GetData(1, ref fontsize);
             DA.GetData(2, ref wirewidth);
-            DA.GetData(3, ref mycl);
+            DA.GetData(3, ref wireColor);
 
 
-            List<BoundaryComponent> compons = _assem.Comps;
+            List<BoundaryComponent> components = _assem.Comps;
 
-            foreach (var item in compons)
+            foreach (var item in components)
             {
                 var geometry = item.Geo;//geometry 基础几何类，可以为Brep Mesh Curve Surface等
                 if (geometry is Brep brp)
@@ -81,7 +81,7 @@ namespace GH_IxviRenCFD.Component
                     var AreaCentroid = area.Centroid;
                     var vector = brp.Surfaces[0].NormalAt(u, v);
                     // Dictionary keys are component names; a repeated name throws when added.
-                    mypost.Add(item.Name, new Plane(AreaCentroid, vector));
+                    labelPlanes.Add(item.Name, new Plane(AreaCentroid, vector));
                     brps.Add(brp);
                 }
                 else if (geometry is NurbsSurface nurbs)
@@ -92,7 +92,7 @@ namespace GH_IxviRenCFD.Component
                     if (area == null) { continue; }
                     var AreaCentroid = area.Centroid;
                     var vector = nurbs.NormalAt(u, v);
-                    mypost.Add(item.Name, new Plane(AreaCentroid, vector));
+                    labelPlanes.Add(item.Name, new Plane(AreaCentroid, vector));
                     srfs.Add(nurbs);
                 }
 
@@ -100,19 +100,19 @@ namespace GH_IxviRenCFD.Component
 
             // Each output point lies 0.5 units along the plane's x and y axes from the centroid,
             // not at the centroid itself.
-            DA.SetDataList(0, mypost.Select(x => x.Value.PointAt(0.5, 0.5)).ToList());
-            DA.SetDataList(1, compons.Select(x => x.Geo).ToList());
+            DA.SetDataList(0, labelPlanes.Select(x => x.Value.PointAt(0.5, 0.5)).ToList());
+            DA.SetDataList(1, components.Select(x => x.Geo).ToList());
 
         }
 
         public override bool IsPreviewCapable => true;
         public override void DrawViewportWires(IGH_PreviewArgs args)
         {
-            foreach (var ms in mypost)
+            foreach (var ms in labelPlanes)
             {
-                Text3d planeM = new Text3d(ms.Key, ms.Value, fontsize);
+                Text3d label = new Text3d(ms.Key, ms.Value, fontsize);
                 // Labels are always drawn in black; the colour input affects only the edge wires.
-                args.Display.Draw3dText(planeM, System.Drawing.Color.Black);
+                args.Display.Draw3dText(label, System.Drawing.Color.Black);
             }
             if (brps.IsValid())
             {
@@ -120,7 +120,7 @@ namespace GH_IxviRenCFD.Component
                 {
                     foreach (var edge in item.Edges)
                     {
-                        args.Display.DrawCurve(edge.EdgeCurve, mycl, wirewidth);
+                        args.Display.DrawCurve(edge.EdgeCurve, wireColor, wirewidth);
                     }
                 }
             }
@@ -133,7 +133,7 @@ namespace GH_IxviRenCFD.Component
                     // can be drawn.
                     foreach (var edge in item.ToBrep().Edges)
                     {
-                        args.Display.DrawCurve(edge.EdgeCurve, mycl, wirewidth);
+                        args.Display.DrawCurve(edge.EdgeCurve, wireColor, wirewidth);
                     }
                 }
             }

@@ -33,17 +33,16 @@ namespace GH_IxviRenCFD.Component
         {
             GH_Structure<GH_Point> pt = new GH_Structure<GH_Point>();
 
-            DataTree<Point3d> lll1 = new DataTree<Point3d>();
+            DataTree<Point3d> rows = new DataTree<Point3d>();
             DA.GetDataTree(0, out pt);
             List<Mesh> listMesh = new List<Mesh>();
-            Grasshopper.Kernel.Data.GH_SimplificationMode mode = GH_SimplificationMode.CollapseAllOverlaps;
             // Simplifying removes shared leading path indices, so the last index that remains
             // marks the row within its group.
-            pt.Simplify(mode);
+            pt.Simplify(GH_SimplificationMode.CollapseAllOverlaps);
             for (int i = 0; i < pt.Branches.Count; i++)
             {
                 // An empty branch stays an empty row, which the pairing below skips.
-                lll1.EnsurePath(pt.Paths[i]).AddRange(pt.Branches[i].Take(1).Select(x => x.Value));
+                rows.EnsurePath(pt.Paths[i]).AddRange(pt.Branches[i].Take(1).Select(x => x.Value));
 
                 for (int j = 0; j < pt.Branches[i].Count - 1; j++)
                 {
@@ -51,18 +50,18 @@ namespace GH_IxviRenCFD.Component
                     // do not produce zero-length edges.
                     if (pt.Branches[i][j].Value.DistanceTo(pt.Branches[i][j + 1].Value) > Grasshopper.Kernel.GH_Component.DocumentTolerance())
                     {
-                        lll1.Add(pt.Branches[i][j + 1].Value, pt.Paths[i]);
+                        rows.Add(pt.Branches[i][j + 1].Value, pt.Paths[i]);
                     }
                 }
             }
             Mesh meshTemp = new Mesh();
-            for (int i = 0; i < lll1.Branches.Count - 1; i++)
+            for (int i = 0; i < rows.Branches.Count - 1; i++)
             {
-                int[] pathindecie = (int[])lll1.Paths[i + 1].Indices.Clone();
+                int[] pathIndices = rows.Paths[i + 1].Indices;
 
                 //Mesk分组 如果Path树路径发送了第一级索引值更改，即组发生更改，添加进列表
 
-                if (pathindecie[pathindecie.Length - 1] == 0)
+                if (pathIndices[pathIndices.Length - 1] == 0)
                 {
                     listMesh.Add(meshTemp);
                     meshTemp = new Mesh();
@@ -70,37 +69,37 @@ namespace GH_IxviRenCFD.Component
 
                 }
 
-                else if (!(lll1.Branches[i].Count < 1 || lll1.Branches[i + 1].Count < 1))
+                else if (!(rows.Branches[i].Count < 1 || rows.Branches[i + 1].Count < 1))
                 {
 
-                    if (!(lll1.Branches[i].Count < 2 && lll1.Branches[i + 1].Count < 2))
+                    if (!(rows.Branches[i].Count < 2 && rows.Branches[i + 1].Count < 2))
                     {
                         // A single point on one side forms a triangle fan to the other row. For
                         // example, 1 point against 4 points gives 3 triangles.
-                        if (lll1.Branches[i].Count == 1)
+                        if (rows.Branches[i].Count == 1)
                         {
 
-                            for (int j = 0; j < lll1.Branches[i + 1].Count - 1; j++)
+                            for (int j = 0; j < rows.Branches[i + 1].Count - 1; j++)
                             {
                                 Mesh mesh = new Mesh();
 
-                                mesh.Vertices.Add(lll1.Branches[i][0]);
-                                mesh.Vertices.Add(lll1.Branches[i + 1][j + 1]);
-                                mesh.Vertices.Add(lll1.Branches[i + 1][j]);
+                                mesh.Vertices.Add(rows.Branches[i][0]);
+                                mesh.Vertices.Add(rows.Branches[i + 1][j + 1]);
+                                mesh.Vertices.Add(rows.Branches[i + 1][j]);
 
                                 mesh.Faces.AddFace(0, 1, 2);
                                 meshTemp.Append(mesh);
                             }
                         }
-                        else if (lll1.Branches[i + 1].Count == 1)
+                        else if (rows.Branches[i + 1].Count == 1)
                         {
 
-                            for (int j = 0; j < lll1.Branches[i].Count - 1; j++)
+                            for (int j = 0; j < rows.Branches[i].Count - 1; j++)
                             {
                                 Mesh mesh = new Mesh();
-                                mesh.Vertices.Add(lll1.Branches[i + 1][0]);
-                                mesh.Vertices.Add(lll1.Branches[i][j + 1]);
-                                mesh.Vertices.Add(lll1.Branches[i][j]);
+                                mesh.Vertices.Add(rows.Branches[i + 1][0]);
+                                mesh.Vertices.Add(rows.Branches[i][j + 1]);
+                                mesh.Vertices.Add(rows.Branches[i][j]);
 
                                 mesh.Faces.AddFace(0, 1, 2);
 
@@ -110,17 +109,17 @@ namespace GH_IxviRenCFD.Component
                         else
                         {
 
-                            for (int j = 0; j < lll1.Branches[i].Count - 1; j++)
+                            for (int j = 0; j < rows.Branches[i].Count - 1; j++)
                             {
                                 // When the rows differ in length, quads stop at the shorter row.
                                 // For example, rows of 5 and 3 points give 2 quads.
-                                if (lll1.Branches[i + 1].Count >= j + 2)
+                                if (rows.Branches[i + 1].Count >= j + 2)
                                 {
                                     Mesh mesh = new Mesh();
-                                    mesh.Vertices.Add(lll1.Branches[i][j]);
-                                    mesh.Vertices.Add(lll1.Branches[i][j + 1]);
-                                    mesh.Vertices.Add(lll1.Branches[i + 1][j + 1]);
-                                    mesh.Vertices.Add(lll1.Branches[i + 1][j]);
+                                    mesh.Vertices.Add(rows.Branches[i][j]);
+                                    mesh.Vertices.Add(rows.Branches[i][j + 1]);
+                                    mesh.Vertices.Add(rows.Branches[i + 1][j + 1]);
+                                    mesh.Vertices.Add(rows.Branches[i + 1][j]);
 
                                     mesh.Faces.AddFace(0, 1, 2, 3);
 

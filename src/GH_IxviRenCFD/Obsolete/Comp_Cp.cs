@@ -10,7 +10,6 @@ using Telretix.GH.CFD.Template;
 
 
 using System;
-using D = System.Windows.Forms.DialogResult;
 
 using Telretix.CFD.Entities.Set;
 

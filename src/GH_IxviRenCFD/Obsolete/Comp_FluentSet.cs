@@ -17,19 +17,7 @@ using Telretix.GH.CFD.myAttribute;
 using Telretix.GH.CFD.Template;
 using Telretix.Core;
 using Telretix.CFD.Entities.AnsysEnum;
-using GH_ActiveObject = Grasshopper.Kernel.GH_ActiveObject;
-using GH_Component = Grasshopper.Kernel.GH_Component;
-using GH_DataMapping = Grasshopper.Kernel.GH_DataMapping;
-using GH_DocumentObject = Grasshopper.Kernel.GH_DocumentObject;
-using GH_Exposure = Grasshopper.Kernel.GH_Exposure;
-using GH_IReader = GH_IO.Serialization.GH_IReader;
-using GH_IWriter = GH_IO.Serialization.GH_IWriter;
-using GH_InputParamManager = Grasshopper.Kernel.GH_Component.GH_InputParamManager;
-using GH_OutputParamManager = Grasshopper.Kernel.GH_Component.GH_OutputParamManager;
-using GH_RuntimeMessageLevel = Grasshopper.Kernel.GH_RuntimeMessageLevel;
-using Image = System.Drawing.Image;
-using Param_Integer = Grasshopper.Kernel.Parameters.Param_Integer;
-using Param_Point = Grasshopper.Kernel.Parameters.Param_Point;
+using Grasshopper.Kernel.Parameters;
 
 namespace GH_IxviRenCFD.Obsolete
 {
@@ -54,31 +42,28 @@ namespace GH_IxviRenCFD.Obsolete
 
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
-            int a;
             // The description lists the mFlowModels names and values for users, while the named
             // values bound below give a right-click picker.
-            a = pManager.AddIntegerParameter("_status", "_status", AnsysEnum.EnumToString(typeof(mFlowModels)), GH_ParamAccess.item);
+            int statusIndex = pManager.AddIntegerParameter("_status", "_status", AnsysEnum.EnumToString(typeof(mFlowModels)), GH_ParamAccess.item);
 
-            int b;
-            b = pManager.AddIntegerParameter("_viscous", "_viscous", AnsysEnum.EnumToString(typeof(mViscous)), GH_ParamAccess.item);
+            int viscousIndex = pManager.AddIntegerParameter("_viscous", "_viscous", AnsysEnum.EnumToString(typeof(mViscous)), GH_ParamAccess.item);
 
             pManager.AddNumberParameter("_total_time_", "_total_time_", "", GH_ParamAccess.item, 5);
             pManager.AddIntegerParameter("_iter_num_", "_iter_num_", "", GH_ParamAccess.item, 200);
             pManager.AddIntegerParameter("_max_iter_per_step", "_max_step_", "", GH_ParamAccess.item, 10);
 
-            int c;
-            // A default of 20 is cast to mPVCoupling in SolveInstance, so it has to be a defined
+            // The default is cast to mPVCoupling in SolveInstance, so it has to be a defined
             // member of that enum.
-            c = pManager.AddIntegerParameter("_p_v_coupling_", "_pv_coupling_", AnsysEnum.EnumToString(typeof(mPVCoupling)), GH_ParamAccess.item, 20);
+            int couplingIndex = pManager.AddIntegerParameter("_p_v_coupling_", "_pv_coupling_", AnsysEnum.EnumToString(typeof(mPVCoupling)), GH_ParamAccess.item, (int)mPVCoupling.SIMPLE);
 
             // Only 0 and 1 are described; other values pass through unchecked.
             pManager.AddIntegerParameter("_initial_method_", "_initial_method_", "0-hyb-initialization,1-inital from velInlet", GH_ParamAccess.item, 0);
 
             // The indices returned by Add*Parameter are used here instead of literal positions, so
             // inputs can be reordered above without breaking these casts.
-            Param_Integer ss = (Param_Integer)pManager[a];
-            Param_Integer vv = (Param_Integer)pManager[b];
-            Param_Integer cc = (Param_Integer)pManager[c];
+            Param_Integer statusParam = (Param_Integer)pManager[statusIndex];
+            Param_Integer viscousParam = (Param_Integer)pManager[viscousIndex];
+            Param_Integer couplingParam = (Param_Integer)pManager[couplingIndex];
 
 
             #region 列表值绑定
@@ -86,15 +71,15 @@ namespace GH_IxviRenCFD.Obsolete
             {
                 // Names and values come from the enum itself, so adding enum members updates the
                 // picker with no change here.
-                ss.AddNamedValue(i, (int)Enum.Parse(typeof(mFlowModels), i));
+                statusParam.AddNamedValue(i, (int)Enum.Parse(typeof(mFlowModels), i));
             }
             foreach (var i in Enum.GetNames(typeof(mViscous)))
             {
-                vv.AddNamedValue(i, (int)Enum.Parse(typeof(mViscous), i));
+                viscousParam.AddNamedValue(i, (int)Enum.Parse(typeof(mViscous), i));
             }
             foreach (var i in Enum.GetNames(typeof(mPVCoupling)))
             {
-                cc.AddNamedValue(i, (int)Enum.Parse(typeof(mPVCoupling), i));
+                couplingParam.AddNamedValue(i, (int)Enum.Parse(typeof(mPVCoupling), i));
             }
             #endregion
         }
@@ -123,7 +108,7 @@ namespace GH_IxviRenCFD.Obsolete
             int maxIterPerStep = 0;
             DA.GetData(4, ref maxIterPerStep);
 
-            int pvCoupling = 20;
+            int pvCoupling = (int)mPVCoupling.SIMPLE;
             DA.GetData(5, ref pvCoupling);
 
             int initialMethod = 0;
@@ -131,9 +116,9 @@ namespace GH_IxviRenCFD.Obsolete
 
             // Raw integers are cast to the enums unchecked, so an out-of-range number becomes an
             // undefined enum value.
-            var FluSet = new Flu_Setting((Telretix.CFD.Entities.AnsysEnum.mFlowModels)status, (mViscous)viscous, iterNum, maxIterPerStep, totalTimeSec, (mPVCoupling)pvCoupling, initialMethod);
+            var setting = new Flu_Setting((Telretix.CFD.Entities.AnsysEnum.mFlowModels)status, (mViscous)viscous, iterNum, maxIterPerStep, totalTimeSec, (mPVCoupling)pvCoupling, initialMethod);
 
-            DA.SetData(0, FluSet);
+            DA.SetData(0, setting);
         }
     }
 }
