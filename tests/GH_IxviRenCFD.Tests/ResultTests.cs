@@ -11,7 +11,7 @@ using Xunit;
 namespace GH_IxviRenCFD.Tests
 {
     /// <summary>
-    /// Issue 6: the result components read small Fluent-like files written into a temp folder.
+    /// The result components read small Fluent-like files written into a temp folder.
     /// </summary>
     public class ResultTests
     {
