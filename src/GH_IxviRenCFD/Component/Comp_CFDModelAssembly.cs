@@ -74,15 +74,15 @@ namespace GH_IxviRenCFD.Component
 
             #region 生成实例
             telretixCFDPathControler path = new telretixCFDPathControler(directory_, icem_path, fluent_path);
-            CFDModelAssembly windtunnel = new CFDModelAssembly(bcs, InnerPt.ToTelretix(), path);
+            CFDModelAssembly assembly = new CFDModelAssembly(bcs, InnerPt.ToTelretix(), path);
             #endregion
 
             #region 输出结果
-            DA.SetData(0, windtunnel);
+            DA.SetData(0, assembly);
             // The point is read back from the assembly instead of echoing the input, so the output
             // matches what the assembly stored after conversion.
-            DA.SetData(1, windtunnel.Point.ToRhino());
-            DA.SetData(2, windtunnel.PathData);
+            DA.SetData(1, assembly.Point.ToRhino());
+            DA.SetData(2, assembly.PathData);
             #endregion
         }
 

@@ -167,15 +167,15 @@ namespace GH_IxviRenCFD.Component
             #region 生成实例
             //路径控制器
             telretixCFDPathControler path = new telretixCFDPathControler(directory_, icem_path, fluent_path);
-            //风洞实例
-            CFDModelAssembly windtunnel = new CFDModelAssembly(bcs, myBox.Center.ToTelretix(), path);
+            //流域实例
+            CFDModelAssembly assembly = new CFDModelAssembly(bcs, myBox.Center.ToTelretix(), path);
 
             #endregion
 
             #region 输出结果
-            DA.SetData(0, windtunnel);
-            DA.SetData(1, windtunnel.Point.ToRhino());
-            DA.SetData(2, windtunnel.PathData);
+            DA.SetData(0, assembly);
+            DA.SetData(1, assembly.Point.ToRhino());
+            DA.SetData(2, assembly.PathData);
             DA.SetData(3, myBox);
             /* 抛出流域大小
              */

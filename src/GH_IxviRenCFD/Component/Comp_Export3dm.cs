@@ -75,8 +75,8 @@ namespace GH_IxviRenCFD.Component
 
                 ObjectAttributes rhinoAttributes = new ObjectAttributes();
                 rhinoAttributes.LayerIndex = layerIndex;
-                Guid _muGuid = rhinoDoc.Objects.Add(item.Geo, rhinoAttributes);
-                guids.Add(_muGuid);
+                Guid objectGuid = rhinoDoc.Objects.Add(item.Geo, rhinoAttributes);
+                guids.Add(objectGuid);
 
                 //添加单独的物理区域边线图层
                 List<Curve> _edges = new List<Curve>();

@@ -75,9 +75,8 @@ namespace GH_IxviRenCFD.Component
             Surface surface = planebrep.Surfaces[0];
             double u, v;
             // The 0.5, 0.5 surface parameters are converted to NURBS-form parameters so that the
-            // point and normal are sampled at the middle of the slice surface.
+            // normal is sampled at the middle of the slice surface.
             surface.GetNurbsFormParameterFromSurfaceParameter(0.5, 0.5,out u, out v);
-            Point3d cpPt = surface.PointAt(u, v);
             Vector3d cpNrm = surface.NormalAt(u, v);
             // The offset is measured along the slice normal in model units, so a negative offset
             // moves to the other side of the centroid.

@@ -82,7 +82,6 @@ namespace GH_IxviRenCFD.Component
             // The parameters are mapped to NURBS form so that the normal is taken at the middle of
             // the slice surface.
             surface.GetNurbsFormParameterFromSurfaceParameter(0.5, 0.5, out u, out v);
-            Point3d cpPt = surface.PointAt(u, v);
             Vector3d cpNrm = surface.NormalAt(u, v);
             Vector3d offvec = Vector3d.Multiply(cpNrm, offset);
             //move the plane to a proper place
@@ -111,7 +110,7 @@ namespace GH_IxviRenCFD.Component
                 //创建网格后产生的点，每个点的位置
                 //每个点需要从points中找到为数据
                 //如result.Traj所示
-                foreach (var item in outmesh.Vertices.Select(x => x).ToList())
+                foreach (var item in outmesh.Vertices)
                 {
                     // The value is averaged from up to numofK nearest samples. Per its input
                     // description, points farther than distancetole are ignored.

@@ -116,7 +116,7 @@ namespace GH_IxviRenCFD.Component
                     //创建网格后产生的点，每个点的位置
                     //每个点需要从points中找到为数据
                     //如result.Traj所示
-                    foreach (var mpoint in item.Vertices.Select(x => x).ToList())
+                    foreach (var mpoint in item.Vertices)
                     {
                         // The value is averaged from up to numofK nearest samples within
                         // distancetole. Vertices are processed in order, so colors match the

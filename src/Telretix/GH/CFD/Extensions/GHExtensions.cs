@@ -11,10 +11,10 @@ namespace Telretix.GH.CFD.Extensions
 
         public static void AddNamedValue<T>(this GH_Component comp, int InputIndex, Type menum) where T : Enum
         {
-            // The input at this index must be a Param_Integer; any other type makes p2 null, and
-            // the next line throws.
-            var p2 = comp.Params.Input[InputIndex] as Param_Integer;
-            p2.ClearNamedValues();
+            // The input at this index must be a Param_Integer; any other type makes param null,
+            // and the next line throws.
+            var param = comp.Params.Input[InputIndex] as Param_Integer;
+            param.ClearNamedValues();
             // Named values are replaced, not added to. The menum argument is unused, and T alone
             // decides the names.
             string[] names = Enum.GetNames(typeof(T));
@@ -25,7 +25,7 @@ namespace Telretix.GH.CFD.Extensions
                 {
                     // Unboxing to int assumes the enum's underlying type is int; other underlying
                     // types throw InvalidCastException.
-                    p2.AddNamedValue(names[ix], (int)vals.GetValue(ix));
+                    param.AddNamedValue(names[ix], (int)vals.GetValue(ix));
                 }
             }
         }

@@ -178,7 +178,7 @@ namespace Telretix.GH.CFD.Template
                 var type = GetElementType(field.FieldType, out var access);
                 // The lookup order is table first, then enum, then generic object. An enum type is
                 // never in the table, so it always reaches the second branch.
-                var func = GetParams.TryGetValue(type, out var func1) ? func1 : type.IsEnum ? CreateEnumData(type) : CreateGeneralData;
+                var func = GetParams.TryGetValue(type, out var factory) ? factory : type.IsEnum ? CreateEnumData(type) : CreateGeneralData;
 
                 var param = func(GetDefaultValue(att));
 
