@@ -20,9 +20,9 @@ namespace GH_IxviRenCFD.Component
         {
             pManager.AddTextParameter("_name_", "_name_", "报告名称", GH_ParamAccess.item, "report1");
             pManager.AddGenericParameter("_probes", "_probes", "探针", GH_ParamAccess.list);
-            // The type defaults to 0, and its choices are filled from the enum below through the
+            // The type defaults to Iteration, and its choices are filled from the enum below through the
             // returned index.
-            int idx = pManager.AddIntegerParameter("_frequeceType_", "_type_", $"保存类型\n{AnsysEnum.EnumToString(typeof(mFrequeceOF))}", GH_ParamAccess.item, 0);
+            int idx = pManager.AddIntegerParameter("_frequeceType_", "_type_", $"保存类型\n{AnsysEnum.EnumToString(typeof(mFrequeceOF))}", GH_ParamAccess.item, (int)mFrequeceOF.Iteration);
             pManager.AddNumberParameter("_frequence_", "_freq_", $"保存频次", GH_ParamAccess.item, 1.0);
 
             var param = pManager[idx] as Grasshopper.Kernel.Parameters.Param_Integer;

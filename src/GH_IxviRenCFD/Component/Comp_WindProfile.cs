@@ -36,7 +36,7 @@ namespace GH_IxviRenCFD.Component
         {
             
             pManager.AddNumberParameter("_v0", "_v0", "m/s", GH_ParamAccess.item);
-            pManager.AddIntegerParameter("_grdRoughness_", "_rough_", "Ground Roughness\n"+AnsysEnum.EnumToString(typeof(Flu_VelocityProfile.mGroundCoarse)), GH_ParamAccess.item,1);
+            pManager.AddIntegerParameter("_grdRoughness_", "_rough_", "Ground Roughness\n"+AnsysEnum.EnumToString(typeof(Flu_VelocityProfile.mGroundCoarse)), GH_ParamAccess.item, (int)Flu_VelocityProfile.mGroundCoarse.B);
             pManager.AddIntegerParameter("number_", "number_", "仅用于生成风剖面数据", GH_ParamAccess.item, 100);
             pManager.AddNumberParameter("delta_", "delta_", "仅用于生成风剖面数据", GH_ParamAccess.item, 1.0);
 
@@ -64,15 +64,15 @@ namespace GH_IxviRenCFD.Component
             double v0 = 0;
             DA.GetData(0, ref v0);
 
-            int rt = 1;
-            DA.GetData(1, ref rt);
+            int roughness = (int)Flu_VelocityProfile.mGroundCoarse.B;
+            DA.GetData(1, ref roughness);
 
             DA.GetData(2,ref number);
             DA.GetData(3, ref delta);
 
             // The integer is cast straight to the enum with no range check, so a value outside the
             // enum still reaches the profile constructor.
-            var v_profile = new Flu_VelocityProfile(v0, (Flu_VelocityProfile.mGroundCoarse)rt);
+            var v_profile = new Flu_VelocityProfile(v0, (Flu_VelocityProfile.mGroundCoarse)roughness);
             List<double> z = v_profile.GenSeries(number, delta);
             // Each speed pairs with the height at the same index, so the z and v outputs always
             // have equal length.
